@@ -1,0 +1,28 @@
+namespace Ralvelia
+{
+	/// <summary>
+	/// NUM_ACHIEVEMENTS equals the count of real entries, so new achievements go above it to keep
+	/// that true.
+	/// </summary>
+	public enum AchieveType
+	{
+		COUNT_TOTAL_SCORE,
+		COUNT_PLAYTIME,
+		COUNT_KILLS,
+		COUNT_SPARKS,
+		COUNT_NOVAS,
+		COUNT_DEATHS,
+		COUNT_COMBO_50,
+		COUNT_COMBO_100,
+		COUNT_COMBO_200,
+		HIGHEST_COMBO,
+		SURVIVAL_VARIETY_SCORE,
+		SURVIVAL_HIGHEST_SCORE,
+		COUNTDOWN_VARIETY_SCORE,
+		COUNTDOWN_HIGHEST_SCORE,
+		COUNTDOWN_FINISH,
+		WAVES_FINISH,
+		WAVES_HIGHEST_SCORE,
+		NUM_ACHIEVEMENTS
+	}
+}
