@@ -115,7 +115,7 @@ public class UnityAudioLayer : MonoBehaviour {
 		pitched_sound.transform.position = camera_pos;
 		AudioSource source = pitched_sound.AddComponent<AudioSource>();
 		source.clip = sound_effects[effect];
-		source.volume = sound_effects_volume[effect] * volume_fx;
+		source.volume = sound_effects_volume[effect] * volume * volume_fx;
 		source.loop = false;
 		source.pitch = 1.0f + pitch;
 		source.Play();

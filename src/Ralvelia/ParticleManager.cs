@@ -40,6 +40,10 @@ namespace Ralvelia
 			// with particle.Length, and the loops and the wrap would then index wrongly.
 			particle = new ParticleStruct[MAX_PARTICLES];
 			game = g;
+			for(int i = 0; i < MAX_PARTICLES; i++)
+			{
+				particle[i].Initialize(pt, g);
+			}
 			
 			// Types not listed in this switch keep texture_index at its default of 0.
 			switch(type)

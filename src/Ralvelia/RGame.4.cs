@@ -991,9 +991,8 @@ namespace Ralvelia
                     break;
                 case 1:
                 case 2:
-                    // Online page count comes from sb_last_page, with at least one page, so the
-                    // modulo below never divides by zero.
-                    total_pages = Mathf.Max(1, sb_last_page);
+                    // sb_last_page is the index of the last online page, so the count is one more.
+                    total_pages = Mathf.Max(1, sb_last_page + 1);
                     break;
             }
 
