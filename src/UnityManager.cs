@@ -79,7 +79,7 @@ public class UnityManager : MonoBehaviour {
 		Debug.Log("Finished Loading Unity Manager");
 	}
 	
-	string[] lb_names = {
+	public string[] lb_names = {
 		"WAVES", "BLIZZARD", "OVERLOAD", "PATIENCE", "ESCALATION", "PROXIMITY",
 		"HORDES", "SHELLSHOCKED", "VELOCITY", "HESITATION", "CORRIDOR"
 	};
