@@ -202,6 +202,12 @@ public class UnityLoadingScreen : MonoBehaviour {
                 }
                 
                 Screen.SetResolution(res_w, res_h, fullscreen);
+                PreviewLabs.PlayerPrefs.SetInt("LAUNCHER_RESOLUTION", res_index);
+                PreviewLabs.PlayerPrefs.SetBool("LAUNCHER_FULLSCREEN", fullscreen);
+                PreviewLabs.PlayerPrefs.SetBool("LAUNCHER_CUSTOM", custom);
+                PreviewLabs.PlayerPrefs.SetInt("LAUNCHER_CUSTOM_INDEX", custom_index);
+                PreviewLabs.PlayerPrefs.SetBool("LAUNCHER_BLOOM", bloom);
+                PreviewLabs.PlayerPrefs.Flush();
 				
                 
                 timer = 0.25f;

@@ -445,9 +445,9 @@ public class Player : EntityBase{
 	 SetMoveSpeed(dir);
 
 	 //pausing
-	 if(game.input.PushedPause() && game.sub_state == GameSubState.PLAYING)
+	 if(game.input.PushedPause() && game.sub_state == (int)GameSubState.GAMEPLAY)
 	 {
-		 game.audio.PlayCue(GameSFX.MENU_PAUSE);
+		 game.audio.PlayCue((int)SoundEffect.ui_select);
 		 game.paused = true;
 		 game.pause_state = 0;
 	 }

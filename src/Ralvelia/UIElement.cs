@@ -62,13 +62,13 @@ namespace Ralvelia
 			alive = false;
 		}
 
-		// 1 RGame.PI2 circle / 48 increments = ANGLE_INC
+		// 1 RGame.DEGREES_360 circle / 48 increments = ANGLE_INC
 		public static int INCREMENTS = 48;
 		/// <summary>
 		/// For example, 2*PI / 48 is about 0.131 radians, or 7.5 degrees, per level-progress
 		/// segment.
 		/// </summary>
-		public static float ANGLE_INC = RGame.PI2 / (float)INCREMENTS;
+		public static float ANGLE_INC = RGame.DEGREES_360 / (float)INCREMENTS;
 		/// <summary>
 		/// The radius in pixels of the ring of level-progress segments around the element position.
 		/// </summary>
@@ -216,10 +216,10 @@ namespace Ralvelia
 					anim_state4 = 1f;
 					// The 0.15 rate makes the pulse three times faster than the normal 0.05 rate
 					// in the else branch.
-					anim_state = (anim_state + 0.15f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+					anim_state = (anim_state + 0.15f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				}
 				else
-					anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+					anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				
 				anim_state4 = Mathf.Max(0f, anim_state4 - RGame.FRAMETIME * 1.0f);
 				// Maps the sine wave onto the range 0 to 1 for use as a colour lerp factor. Most
@@ -232,10 +232,10 @@ namespace Ralvelia
 					// This is a flat step per frame, not scaled by time. The time-scaled decay a
 					// few lines later works against it.
 					anim_state4 = Mathf.Min(1f, anim_state4 + 0.1f);
-					anim_state = (anim_state + 0.1f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+					anim_state = (anim_state + 0.1f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				}
 				else
-					anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+					anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				
 				anim_state3 = game.player_manager.player[0].boost_meter;	
 				anim_state4 = Mathf.Max(0f, anim_state4 - RGame.FRAMETIME * 1.0f);
@@ -245,7 +245,7 @@ namespace Ralvelia
 				anim_state2 = 0.5f + Mathf.Sin(anim_state) * 0.5f;
 				break;
 			case UIElementType.SCORE_TOTAL:
-				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + Mathf.Sin(anim_state) * 0.5f;
 				
 				// Any rise in the score restarts the highlight flash. It then decays over about a
@@ -273,13 +273,13 @@ namespace Ralvelia
 				anim_state += 0.003f * RGame.FRAMETIME_RATIO;
 				break;
 			case UIElementType.PAUSE_MENU:
-				anim_state = (anim_state + 0.025f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+				anim_state = (anim_state + 0.025f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + Mathf.Sin(anim_state) * 0.5f;
 				anim_state3 = Mathf.Max(0f, anim_state3 - RGame.FRAMETIME * 3.0f);
 				anim_state4 = Mathf.Max(0f, anim_state4 - RGame.FRAMETIME * 3.0f);
 				break;
 			case UIElementType.HOW_TO_PLAY:
-				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + Mathf.Sin(anim_state) * 0.5f;
 				anim_state3 = Mathf.Max(0f, anim_state3 - RGame.FRAMETIME * 2.0f);
 				anim_state4 = Mathf.Max(0f, anim_state4 - RGame.FRAMETIME * 2.0f);
@@ -311,23 +311,23 @@ namespace Ralvelia
 				}
 				break;
 			case UIElementType.FIREBALL:
-				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + Mathf.Sin(anim_state) * 0.5f;
 				break;
 			case UIElementType.RALVELIA:
-				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + Mathf.Sin(anim_state) * 0.5f;
 				break;
 			case UIElementType.MAIN_MENU:
 			case UIElementType.DIFFICULTY_SELECT:
-				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + Mathf.Sin(anim_state) * 0.5f;
 				anim_state3 = Mathf.Max(0f, anim_state3 - RGame.FRAMETIME * 3.0f);
 				anim_state4 = Mathf.Max(0f, anim_state4 - RGame.FRAMETIME * 3.0f);
 				break;
 			case UIElementType.JUST_TEXT:
 			case UIElementType.JUST_TEXT_MINOR:	
-				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + Mathf.Sin(anim_state) * 0.5f;
 				anim_state3 = Mathf.Max(0f, anim_state3 - RGame.FRAMETIME * 3.0f);
 				anim_state4 = Mathf.Max(0f, anim_state4 - RGame.FRAMETIME * 3.0f);
@@ -345,7 +345,7 @@ namespace Ralvelia
 				break;
 			case UIElementType.CREDIT:	
 			case UIElementType.CREDIT_TITLE:	
-				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + Mathf.Sin(anim_state) * 0.5f;
 				anim_state4 = Mathf.Max(0f, anim_state4 - RGame.FRAMETIME);
 				
@@ -373,7 +373,7 @@ namespace Ralvelia
 				break;
 			case UIElementType.WAVE_SELECT:
 			case UIElementType.CHALLENGE_SELECT:
-				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+				anim_state = (anim_state + 0.05f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + Mathf.Sin(anim_state) * 0.5f;
 				// Slides the challenge-info panel factor toward 1 or 0 over about a third of a
 				// second, following the shared game flag.
@@ -402,7 +402,7 @@ namespace Ralvelia
 						flash = false;
 						game.audio.PlayCue(4);
 					}
-					anim_state = (anim_state + 0.08f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+					anim_state = (anim_state + 0.08f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 					anim_state2 = 0.5f + 0.5f * Mathf.Sin(anim_state);
 					
 					// Unlike the text types, this one only counts down from a positive timer. A
@@ -419,7 +419,7 @@ namespace Ralvelia
 				}
 				break;
 			default:
-				anim_state = (anim_state + 0.025f * RGame.FRAMETIME_RATIO) % RGame.PI2;
+				anim_state = (anim_state + 0.025f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + Mathf.Sin(anim_state) * 0.5f;
 				anim_state3 = Mathf.Max(0f, anim_state3 - RGame.FRAMETIME * 3.0f);
 				anim_state4 = Mathf.Max(0f, anim_state4 - RGame.FRAMETIME * 3.0f);
@@ -1507,7 +1507,7 @@ namespace Ralvelia
 			Color c;
 			Color bc;
 			
-			if (game.menu_state != MenuState.MAIN)
+			if (game.menu_state != (int)MenuState.MAIN)
 			{
 				c = game.C_blue2h;
 				c.a = alpha * 0.9f;
@@ -1919,7 +1919,7 @@ namespace Ralvelia
 			size.y = temp_x;
 			c.a = (float)alpha * alpha_mod * CONVERT;
 			// Offset that Texture!
-			game.DrawSpriteRotated(pos, size * BOX_SCALE, RGame.HALFPI, c, 34);
+			game.DrawSpriteRotated(pos, size * BOX_SCALE, RGame.DEGREES_90, c, 34);
 		}
 		
 		public void DrawBoxGradientLeftRight(Color c, Vector2 v1, float sx, float sy, float alpha_mod)
@@ -1931,7 +1931,7 @@ namespace Ralvelia
 			size.y = temp_x;
 			c.a = (float)alpha * alpha_mod * CONVERT;
 			// Offset that Texture!
-			game.DrawSpriteRotated(pos, size * BOX_SCALE, RGame.HALFPI, c, 34);
+			game.DrawSpriteRotated(pos, size * BOX_SCALE, RGame.DEGREES_90, c, 34);
 		}
 		#endregion
 		

@@ -1,0 +1,132 @@
+using UnityEngine;
+
+namespace Ralvelia
+{
+	//--------------------------------------------------------------------------
+	// EntityBase class
+	//
+	// position and motion shared by players, enemies and items
+	//
+	public class EntityBase
+	{
+		public RGame game;
+
+		public Vector2 position;
+		public Vector2 movement;
+		/// <summary>
+		/// Unit vector of movement, or zero when standing still.
+		/// </summary>
+		public Vector2 direction;
+		public float rotation;
+		public float speed;
+		public float size;
+		public float max_speed;
+		/// <summary>
+		/// Fraction of movement lost each frame in UpdateMotionComplex.
+		/// </summary>
+		public float deceleration;
+
+		public bool alive;
+		public int entity_num;
+		public EntityType entity_type;
+		/// <summary>
+		/// Index into game.cell_manager.cells, set by AddToCell.
+		/// </summary>
+		public int cell;
+
+		public void AddMotion(Vector2 m)
+		{
+			movement += m;
+		}
+
+		public void AddMotionUpdate(Vector2 m)
+		{
+			movement += m;
+			UpdateSpeed();
+		}
+
+		void UpdateSpeed()
+		{
+			speed = movement.magnitude;
+			// A NaN movement would spread into the position, so it is reset.
+			if (float.IsNaN(speed))
+			{
+				movement = Vector2.zero;
+				speed = 0f;
+			}
+			if (speed > 0f)
+			{
+				direction = movement / speed;
+			}
+			else
+			{
+				direction = Vector2.zero;
+			}
+		}
+
+		public void UpdateMotionSimple()
+		{
+			position += movement * RGame.FRAMETIME_RATIO;
+		}
+
+		public void UpdateMotionComplex()
+		{
+			movement *= 1f - deceleration;
+			UpdateSpeed();
+			if (speed > max_speed)
+			{
+				speed = max_speed;
+				movement = direction * speed;
+			}
+			position += movement * RGame.FRAMETIME_RATIO;
+		}
+
+		/// <summary>
+		/// Clamps the entity inside the arena, inset by size, and removes the outward part of
+		/// movement and direction. Returns true when a border was hit.
+		/// </summary>
+		public bool CollideWithBorders()
+		{
+			bool hit = false;
+			if (position.x < game.arena_left + size)
+			{
+				position.x = game.arena_left + size;
+				movement.x = Mathf.Max(0f, movement.x);
+				direction.x = Mathf.Max(0f, direction.x);
+				hit = true;
+			}
+			else if (position.x > game.arena_right - size)
+			{
+				position.x = game.arena_right - size;
+				movement.x = Mathf.Min(0f, movement.x);
+				direction.x = Mathf.Min(0f, direction.x);
+				hit = true;
+			}
+			if (position.y < game.arena_top + size)
+			{
+				position.y = game.arena_top + size;
+				movement.y = Mathf.Max(0f, movement.y);
+				direction.y = Mathf.Max(0f, direction.y);
+				hit = true;
+			}
+			else if (position.y > game.arena_bottom - size)
+			{
+				position.y = game.arena_bottom - size;
+				movement.y = Mathf.Min(0f, movement.y);
+				direction.y = Mathf.Min(0f, direction.y);
+				hit = true;
+			}
+			return hit;
+		}
+
+		public void AddToCell()
+		{
+			cell = game.cell_manager.AddToCell(position, entity_type, entity_num);
+		}
+
+		public void Destroy()
+		{
+			alive = false;
+		}
+	}
+}
