@@ -163,6 +163,8 @@ public class UnityAudioLayer : MonoBehaviour {
 			// Set to 10 on every start; nothing in this class reads it.
 			music_was_playing = 10; 
 			music_source.Play();
+			// A track starting at 0 s is not a loop's wrap, so ContinueMusic must not skip it.
+			ready_to_skip = false;
 			// Reapplies the last filter level so a new track keeps the current muffling.
 			AdjustMusicFilter(current_filter);
 			
