@@ -87,6 +87,11 @@ public static class Commands
 	}
 
 	/// <summary>
+	/// The game the scene's UnityManager built (its private field, read as the engine reads messages).
+	/// </summary>
+	public static RGame Game => (RGame)typeof(UnityManager).GetField("game", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameObject.Find("Game").GetComponent<UnityManager>());
+
+	/// <summary>
 	/// One line of what the screen shows, read from the live objects.
 	/// </summary>
 	public static string Status() {
@@ -99,7 +104,7 @@ public static class Commands
 			return s.ToString();
 		}
 		UnityManager um = GameObject.Find("Game").GetComponent<UnityManager>();
-		RGame game = (RGame)typeof(UnityManager).GetField("game", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(um);
+		RGame game = Game;
 		s.Append(" | state " + game.game_state + " " + (game.game_state == GameState.GS_GAMEPLAY ? ((GameSubState)game.sub_state).ToString() : game.sub_state.ToString()));
 		s.Append(" | menu " + game.menu_selection + " | name \"" + game.player_name + "\" | profile \"" + game.player_profiles[game.profile_selection] + "\" | ui ");
 		List<string> ui = new List<string>();

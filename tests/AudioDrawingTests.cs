@@ -12,11 +12,6 @@ public class AudioDrawingTests
 		return Engine.Objects.FindLast(o => o.name == name).GetComponent<AudioSource>();
 	}
 
-	// Waves from the main menu: wave 1, Normal, past the how-to-play panel.
-	static void StartWave() {
-		Harness.Do("press Return", "frames 30", "press Return", "frames 30", "press Return", "frames 30", "press Return", "frames 30");
-	}
-
 	[Fact]
 	public void MusicFollowsTheStateAndKeysToggleSound() {
 		RGame g = Harness.AtMainMenu();
@@ -33,7 +28,7 @@ public class AudioDrawingTests
 		Harness.Do("press Equals");
 		Assert.True(Music.isPlaying);
 
-		StartWave();
+		Harness.ToWave();
 		Assert.Equal(GameSubState.GAMEPLAY, (GameSubState)g.sub_state);
 		int track = Audio.current_track;
 		Assert.InRange(track, 2, 4);
@@ -133,7 +128,7 @@ public class AudioDrawingTests
 	[Fact]
 	public void EachFrameFillsTheLayersAndMeshesFollowInSteps() {
 		RGame g = Harness.AtMainMenu();
-		StartWave();
+		Harness.ToWave();
 		UnityRenderLayer[] layers = Harness.Manager.render_layer_script;
 		Assert.All(layers, l => Assert.True(l.quadIndex > 0));
 

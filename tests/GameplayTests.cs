@@ -17,32 +17,14 @@ public class GameplayTests
 	static UnityEngine.Camera View(string name) => GameObject.Find(name).GetComponent<UnityEngine.Camera>();
 
 	static bool Shows(RGame g, UIElementType t, string s = null) {
-		return g.ui_manager.Any(m => m.ui_element.Any(e => e.alive && !e.fade_die && e.type == t && (s == null || e.display_string == s)));
-	}
-
-	static Enemy Place(RGame g, Vector2 pos, EnemyType t) {
-		g.enemy_manager.CreateEnemy(pos, 0f, t);
-		return g.enemy_manager.enemy.First(e => e.alive && e.spawn_position == pos);
-	}
-
-	/// <summary>From the main menu into wave 1 (how-to-play dismissed), the player faded in.</summary>
-	static RGame ToWave() {
-		Harness.Do("press Return", "frames 20", "press Return", "frames 20", "press Return", "frames 20", "press Return", "frames 40");
-		Assert.Equal(GameSubState.GAMEPLAY, Sub(Harness.Game));
-		return Harness.Game;
-	}
-
-	/// <summary>No enemies, and no more spawns of wave 1's kinds.</summary>
-	static void Calm(RGame g) {
-		g.d_spawn_swarm = g.d_spawn_bomb = -1f;
-		g.enemy_manager.DestroyAll();
+		return Harness.Showing(t).Any(e => s == null || e.display_string == s);
 	}
 
 	/// <summary>A fully faded-in swarm on the player, whose grace time is cut short.</summary>
 	static void Kill(RGame g) {
 		Player p = g.player_manager.player[0];
 		p.damage_timer = 0f;
-		Enemy e = Place(g, p.position, EnemyType.SWARM);
+		Enemy e = Harness.Place(g, p.position, EnemyType.SWARM);
 		e.alpha = 1f;
 		e.fade_in = false;
 		Harness.Do("frames 3");
@@ -75,11 +57,11 @@ public class GameplayTests
 		Assert.True(p.position.x > start.x + 50f);
 		Assert.True(p.boost_meter < 1f);
 
-		Calm(g);
-		Enemy swarm = Place(g, p.position + new Vector2(-300f, 0f), EnemyType.SWARM);
+		Harness.Calm(g);
+		Enemy swarm = Harness.Place(g, p.position + new Vector2(-300f, 0f), EnemyType.SWARM);
 		swarm.alpha = swarm.recover = 1f;
 		swarm.fade_in = false;
-		Enemy bomb = Place(g, p.position + new Vector2(0f, 150f), EnemyType.BOMB);
+		Enemy bomb = Harness.Place(g, p.position + new Vector2(0f, 150f), EnemyType.BOMB);
 		g.item_manager.CreateItem(p.position, ItemType.SPARK);
 		long score = g.score_total;
 		Harness.Do("frames 40");
@@ -168,7 +150,7 @@ public class GameplayTests
 	[Fact]
 	public void DeathOffersARetryOrTheWayBackToSelect() {
 		RGame g = Harness.AtMainMenu();
-		ToWave();
+		Harness.ToWave();
 		Kill(g);
 		Harness.Do("frames 135");
 		Assert.Equal(GameSubState.RESPAWN_WAIT, Sub(g));
@@ -186,7 +168,7 @@ public class GameplayTests
 	[Fact]
 	public void PauseFreezesThePlayAndSurrenderAsksFirst() {
 		RGame g = Harness.AtMainMenu();
-		ToWave();
+		Harness.ToWave();
 		Harness.Do("press Escape", "frames 10");
 		Assert.True(g.paused);
 		Assert.True(Shows(g, UIElementType.PAUSE_MENU));
@@ -218,8 +200,8 @@ public class GameplayTests
 		Assert.Equal(493f, View("Overlay Camera").orthographicSize);
 
 		Harness.Do("frames 2", "type Ada", "press Return", "frames 30");
-		RGame g = ToWave();
-		Calm(g);
+		RGame g = Harness.ToWave();
+		Harness.Calm(g);
 		Player p = g.player_manager.player[0];
 		Harness.Do("hold RightArrow 20");
 		Assert.Equal(p.position.x, Cam.position.x, 2);
@@ -235,7 +217,7 @@ public class GameplayTests
 		Harness.Do("frames 130");
 		Assert.True(Cam.position.z < z - 50f);
 
-		Calm(g);
+		Harness.Calm(g);
 		Vector3 still = Cam.position;
 		Harness.Do("frames 1");
 		Assert.Equal(still.x, Cam.position.x);

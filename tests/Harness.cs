@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using System.Reflection;
+using System.Linq;
 using Ralvelia;
 using UnityEngine;
 using Xunit;
@@ -41,7 +41,7 @@ public static class Harness
 
 	public static UnityManager Manager => GameObject.Find("Game").GetComponent<UnityManager>();
 
-	public static RGame Game => (RGame)typeof(UnityManager).GetField("game", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Manager);
+	public static RGame Game => Commands.Game;
 
 	/// <summary>Runs the typed commands, failing on one the start program refuses.</summary>
 	public static void Do(params string[] lines) {
@@ -56,5 +56,28 @@ public static class Harness
 		Do("frames 2", "type " + name, "press Return", "frames 30");
 		Assert.Equal(GameState.GS_MAIN_MENU, Game.game_state);
 		return Game;
+	}
+
+	/// <summary>From the main menu into wave 1 (how-to-play dismissed), the player faded in.</summary>
+	public static RGame ToWave() {
+		Do("press Return", "frames 20", "press Return", "frames 20", "press Return", "frames 20", "press Return", "frames 40");
+		Assert.Equal(GameSubState.GAMEPLAY, (GameSubState)Game.sub_state);
+		return Game;
+	}
+
+	/// <summary>No enemies, and no more spawns of wave 1's kinds.</summary>
+	public static void Calm(RGame g) {
+		g.d_spawn_swarm = g.d_spawn_bomb = -1f;
+		g.enemy_manager.DestroyAll();
+	}
+
+	public static Enemy Place(RGame g, Vector2 pos, EnemyType t) {
+		g.enemy_manager.CreateEnemy(pos, 0f, t);
+		return g.enemy_manager.enemy.First(e => e.alive && e.spawn_position == pos);
+	}
+
+	/// <summary>The live UI elements of type t that are not fading out.</summary>
+	public static UIElement[] Showing(UIElementType t) {
+		return Game.ui_manager.SelectMany(m => m.ui_element).Where(e => e.alive && !e.fade_die && e.type == t).ToArray();
 	}
 }

@@ -11,22 +11,14 @@ public class RulesTests
 {
 	/// <summary>Wave 1 with the player faded in, no enemies and no more spawns.</summary>
 	static RGame CalmWave() {
-		RGame g = Harness.AtMainMenu();
-		Harness.Do("press Return", "frames 20", "press Return", "frames 20", "press Return", "frames 20", "press Return", "frames 40");
-		Assert.Equal(GameSubState.GAMEPLAY, (GameSubState)g.sub_state);
-		g.d_spawn_swarm = g.d_spawn_bomb = -1f;
-		g.enemy_manager.DestroyAll();
+		Harness.AtMainMenu();
+		RGame g = Harness.ToWave();
+		Harness.Calm(g);
 		return g;
 	}
 
 	static Enemy Place(RGame g, float x, float y, EnemyType t) {
-		Vector2 pos = new Vector2(x, y);
-		g.enemy_manager.CreateEnemy(pos, 0f, t);
-		return g.enemy_manager.enemy.First(e => e.alive && e.spawn_position == pos);
-	}
-
-	static UIElement[] Alive(RGame g, UIElementType t) {
-		return g.ui_manager.SelectMany(m => m.ui_element).Where(e => e.alive && !e.fade_die && e.type == t).ToArray();
+		return Harness.Place(g, new Vector2(x, y), t);
 	}
 
 	[Fact]
@@ -76,7 +68,7 @@ public class RulesTests
 		// (500 + kills * ((kills + 1) / 2) * 100) * multiplier: 2 kills at x1, then 1 and 1 at x2
 		Assert.Equal(700 + 1200 + 1200, g.score_total);
 		Assert.Equal(2, g.combo_biggest);
-		UIElement[] meters = Alive(g, UIElementType.COMBO_METER).OrderBy(e => e.tex_index).ToArray();
+		UIElement[] meters = Harness.Showing(UIElementType.COMBO_METER).OrderBy(e => e.tex_index).ToArray();
 		Assert.Equal(new long[] { 2, 1, 1 }, meters.Select(e => e.total));
 		Assert.Equal(new[] { 1, 2, 2 }, meters.Select(e => e.tex_index));
 	}
@@ -111,21 +103,21 @@ public class RulesTests
 		Assert.Equal(3, g.combos_10plus);
 		Assert.Equal(67, value[(int)AchieveType.COUNT_KILLS]);
 		Assert.Equal(30, value[(int)AchieveType.HIGHEST_COMBO]);
-		Assert.Empty(Alive(g, UIElementType.ACHIEVEMENT_ADD));
+		Assert.Empty(Harness.Showing(UIElementType.ACHIEVEMENT_ADD));
 
 		g.AddCombo(200);
 		g.AddCombo(250);
-		UIElement[] shown = Alive(g, UIElementType.ACHIEVEMENT_ADD);
+		UIElement[] shown = Harness.Showing(UIElementType.ACHIEVEMENT_ADD);
 		Assert.Equal(new[] { "COMBOS OF 200+" }, shown.Select(e => e.display_string));
 		Assert.Equal(2, value[(int)AchieveType.COUNT_COMBO_200]);
 		Assert.Equal(1, g.achievements.GetAchievementCount());
 
 		// a second goal in the same moment waits for the first popup
 		g.AddCombo(300);
-		UIElement next = Alive(g, UIElementType.ACHIEVEMENT_ADD).Single(e => e.display_string == "HIGHEST COMBO");
+		UIElement next = Harness.Showing(UIElementType.ACHIEVEMENT_ADD).Single(e => e.display_string == "HIGHEST COMBO");
 		Assert.True(next.anim_state4 > shown[0].anim_state4);
 		Harness.Do("frames 60");
-		Assert.Equal(2, Alive(g, UIElementType.ACHIEVEMENT_ADD).Length);
+		Assert.Equal(2, Harness.Showing(UIElementType.ACHIEVEMENT_ADD).Length);
 	}
 
 	[Fact]
