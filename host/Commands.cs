@@ -36,16 +36,13 @@ public static class Commands
 			Frames(1);
 		}
 		else if((w[0] == "mouse" || w[0] == "click") && w.Length == 3 && Num(w[1], out x) && Num(w[2], out y)) {
-			if(w[0] == "mouse") {
-				// Glides over two frames as a hand does: the game selects a row it drew under the
-				// pointer the frame before, when the pointer moves again.
-				Vector3 from = Input.mousePosition;
-				Engine.MoveMouse((from.x + x) / 2, (Screen.height - from.y + y) / 2);
-				Frames(1);
-				Engine.MoveMouse(x, y);
-				Frames(1);
-			}
-			else {
+			// Ends a move as a hand does, one pixel beside the spot and then on it: the game selects
+			// the row it drew under the pointer the frame before, when the pointer moves again.
+			Engine.MoveMouse(x + 1, y);
+			Frames(1);
+			Engine.MoveMouse(x, y);
+			Frames(1);
+			if(w[0] == "click") {
 				Engine.Click(x, y);
 				Frames(2);
 			}

@@ -233,8 +233,8 @@ public class GameplayTests
 	[Fact]
 	public void MouseHoverSelectsClickChoosesAndTheLockedMouseAims() {
 		RGame g = Harness.AtMainMenu();
-		Harness.Do("mouse 640 466", "mouse 640 468");
-		Assert.Equal(2, g.menu_selection);
+		Harness.Do("mouse 640 555");
+		Assert.Equal(4, g.menu_selection);
 		Assert.False(Screen.lockCursor);
 		Harness.Do("click 640 468", "frames 20");
 		Assert.Equal(GameState.GS_SURVIVAL_SELECT, g.game_state);
