@@ -212,7 +212,11 @@ public class UnityAudioLayer : MonoBehaviour {
 	
 	public void UnPauseMusic() {
 		if(music_source != null) {
-			if(!music_source.isPlaying) {
+			// PlayMusic only records the track while the music is off, so it is loaded now.
+			if(music_source.clip != music_clips[current_track]) {
+				PlayCurrentTrack();
+			}
+			else if(!music_source.isPlaying) {
 				music_source.Play();
 			}
 		}

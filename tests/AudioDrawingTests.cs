@@ -25,14 +25,15 @@ public class AudioDrawingTests
 		Assert.True(Last("One shot audio").volume > 0f);
 		Harness.Do("press Equals");
 		Assert.False(Music.isPlaying);
-		Harness.Do("press Equals");
-		Assert.True(Music.isPlaying);
 
+		// turned on again in another state: that state's clip
 		Harness.ToWave();
 		Assert.Equal(GameSubState.GAMEPLAY, (GameSubState)g.sub_state);
+		Harness.Do("press Equals");
 		int track = Audio.current_track;
 		Assert.InRange(track, 2, 4);
 		Assert.True(Music.isPlaying);
+		Assert.Same(Audio.music_clips[track], Music.clip);
 
 		float full = Music.volume;
 		Harness.Do("press Escape", "frames 30");

@@ -74,6 +74,17 @@ public class RulesTests
 	}
 
 	[Fact]
+	public void AnExplosionPushesABombHalfAsFarAsASwarm() {
+		RGame g = CalmWave();
+		Enemy swarm = Place(g, 1500f, 1200f, EnemyType.SWARM);
+		Enemy bomb = Place(g, 1500f, 1800f, EnemyType.BOMB);
+		Vector2 s = swarm.movement, b = bomb.movement;
+		g.CreateExplosion(new Vector2(1500f, 1500f), 100f, 400f, 10f, true);
+		Assert.Equal(10f, (swarm.movement - s).magnitude, 3);
+		Assert.Equal(5f, (bomb.movement - b).magnitude, 3);
+	}
+
+	[Fact]
 	public void FullItemPoolReusesSparksOnly() {
 		RGame g = Harness.AtMainMenu();
 		ItemManager im = g.item_manager;
@@ -124,15 +135,19 @@ public class RulesTests
 	public void EnemyManagerCapsNonBombsAndKeepsEnemiesInTheArena() {
 		RGame g = CalmWave();
 		Enemy outside = Place(g, g.arena_right + 100f, 1540f, EnemyType.SWARM);
+		// the bottom-left corner is an arc about the point inset by arena_corner
+		Enemy corner = Place(g, g.arena_left + 5f, g.arena_bottom - 5f, EnemyType.SWARM);
+		Vector2 pivot = new Vector2(g.arena_left + g.arena_corner, g.arena_bottom - g.arena_corner);
 		// overlapping across a cell corner (2000, 1300)
 		Enemy a = Place(g, 1995f, 1295f, EnemyType.SWARM);
 		Enemy b = Place(g, 2005f, 1305f, EnemyType.SWARM);
-		foreach(Enemy e in new[] { outside, a, b }) {
+		foreach(Enemy e in new[] { outside, corner, a, b }) {
 			e.alpha = 1f;
 			e.fade_in = false;
 		}
 		Harness.Do("frames 5");
 		Assert.True(outside.position.x <= g.arena_right - outside.size);
+		Assert.True((corner.position - pivot).magnitude <= g.arena_corner - corner.size + 0.01f);
 		Assert.True((b.position - a.position).magnitude > 17f);
 
 		g.enemy_manager.DestroyAll();

@@ -42,12 +42,8 @@ namespace Ralvelia
 		/// </summary>
 		public int[] cell_offset;
 
-		public RGame game;
-
 		public CellManager(RGame g)
 		{
-			game = g;
-
 			cells = new Cell[CELLS_X * CELLS_Y];
 			for (int i = 0; i < cells.Length; i++)
 			{

@@ -82,8 +82,8 @@ namespace Ralvelia
 		}
 
 		/// <summary>
-		/// Clamps the entity inside the arena, inset by size, and removes the outward part of
-		/// movement and direction. Returns true when a border was hit.
+		/// Clamps the entity inside the arena and its rounded corners, inset by size, and removes
+		/// the outward part of movement and direction. Returns true when a border was hit.
 		/// </summary>
 		public bool CollideWithBorders()
 		{
@@ -114,6 +114,19 @@ namespace Ralvelia
 				position.y = game.arena_bottom - size;
 				movement.y = Mathf.Min(0f, movement.y);
 				direction.y = Mathf.Min(0f, direction.y);
+				hit = true;
+			}
+			// In a corner square the wall is an arc of radius arena_corner about the inset pivot.
+			float c = game.arena_corner;
+			Vector2 pivot = new Vector2(Mathf.Clamp(position.x, game.arena_left + c, game.arena_right - c), Mathf.Clamp(position.y, game.arena_top + c, game.arena_bottom - c));
+			Vector2 out_dir = position - pivot;
+			float reach = c - size;
+			if (out_dir.sqrMagnitude > reach * reach)
+			{
+				out_dir.Normalize();
+				position = pivot + out_dir * reach;
+				movement -= out_dir * Mathf.Max(0f, Vector2.Dot(movement, out_dir));
+				direction -= out_dir * Mathf.Max(0f, Vector2.Dot(direction, out_dir));
 				hit = true;
 			}
 			return hit;

@@ -17,15 +17,6 @@ namespace Ralvelia
             option_music = true;
             option_vsync = true;
 
-            // The presets set these before play; until then they must not stop anything moving.
-            d_swarm_move = 1.0f;
-            d_hunter_move = 1.0f;
-            d_shell_move = 1.0f;
-            d_player_move = 1.0f;
-            d_player_acc = 1.0f;
-            // The wave progress ring divides by it.
-            d_kill_goal = 1;
-
             next_game_state = GameState.GS_START;
         }
 
@@ -169,7 +160,7 @@ namespace Ralvelia
         }
 
         /// <summary>
-        /// Live enemies within r1 are hit and those out to r2 pushed away. Returns the kills; an
+        /// Live enemies within r1 are hit and those out to r2 pushed away, by their push. Returns the kills; an
         /// enemy already lit (a fusing bomb, a burning shell) is hit again but not counted again,
         /// as a growing nova reaches it every frame.
         /// </summary>
@@ -209,7 +200,7 @@ namespace Ralvelia
                 }
                 else if (d < r2 * r2)
                 {
-                    e.AddMotion(v.normalized * strength);
+                    e.AddMotion(v.normalized * strength * e.push);
                 }
             }
             return kills;
