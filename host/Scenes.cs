@@ -7,18 +7,17 @@ public static class Scenes
 {
 	/// <summary>
 	/// The stand-in screen's display modes, smallest first (the launcher takes the last as the
-	/// largest). 1280x720 and 1920x1080 come twice, at two refresh rates.
+	/// largest). 1280x720 and 1920x1080 come twice, as repeats the launcher skips.
 	/// </summary>
 	public static Resolution[] Modes = {
-		Mode(800, 600, 60), Mode(1024, 768, 60), Mode(1280, 720, 60), Mode(1280, 720, 50), Mode(1280, 800, 60),
-		Mode(1366, 768, 60), Mode(1600, 900, 60), Mode(1920, 1080, 60), Mode(1920, 1080, 50)
+		Mode(800, 600), Mode(1024, 768), Mode(1280, 720), Mode(1280, 720), Mode(1280, 800),
+		Mode(1366, 768), Mode(1600, 900), Mode(1920, 1080), Mode(1920, 1080)
 	};
 
-	static Resolution Mode(int w, int h, int hz) {
+	static Resolution Mode(int w, int h) {
 		Resolution r = new Resolution();
 		r.width = w;
 		r.height = h;
-		r.refreshRate = hz;
 		return r;
 	}
 

@@ -1,3 +1,4 @@
+// Stand-in for the BloomFlares image effect (not the effect): a behaviour that draws nothing.
 using UnityEngine;
 
 /// <summary>

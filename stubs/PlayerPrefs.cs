@@ -1,3 +1,4 @@
+// Stand-in for the PreviewLabs PlayerPrefs plug-in (not the plug-in): a key/value store kept in a file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -38,12 +39,10 @@ namespace PreviewLabs
 
 		public static string GetString(string key, string defaultValue = "") { return HasKey(key) ? Store[key] : defaultValue; }
 		public static int GetInt(string key, int defaultValue = 0) { return HasKey(key) ? int.Parse(Store[key], CultureInfo.InvariantCulture) : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return HasKey(key) ? float.Parse(Store[key], CultureInfo.InvariantCulture) : defaultValue; }
 		public static bool GetBool(string key, bool defaultValue = false) { return HasKey(key) ? bool.Parse(Store[key]) : defaultValue; }
 
 		public static void SetString(string key, string value) { Store[key] = value; }
 		public static void SetInt(string key, int value) { Store[key] = value.ToString(CultureInfo.InvariantCulture); }
-		public static void SetFloat(string key, float value) { Store[key] = value.ToString("R", CultureInfo.InvariantCulture); }
 		public static void SetBool(string key, bool value) { Store[key] = value.ToString(); }
 	}
 }

@@ -1,3 +1,4 @@
+// Stand-in for the Playtomic online leaderboard service (not the service): tables kept in the process.
 using System;
 using System.Collections;
 using System.Collections.Generic;

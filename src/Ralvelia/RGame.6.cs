@@ -39,7 +39,7 @@ namespace Ralvelia
 
         public float VectorToAngle(Vector2 v)
         {
-            return (float)System.Math.Atan2(-v.x, v.y);
+            return Mathf.Atan2(-v.x, v.y);
         }
 
         /// <summary>

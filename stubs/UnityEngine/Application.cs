@@ -8,7 +8,7 @@ namespace UnityEngine {
 	}
 
 	public struct Resolution {
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	/// <summary>The window the game would have: SetResolution changes width, height and fullScreen at once.</summary>
@@ -18,8 +18,8 @@ namespace UnityEngine {
 		public static bool fullScreen { get; internal set; }
 		public static bool lockCursor { get; set; }
 
-		/// <summary>The display modes on offer, smallest first; the start program may replace them.</summary>
-		public static Resolution[] resolutions { get; set; } = { new Resolution { width = 1280, height = 720 } };
+		/// <summary>The display modes on offer, smallest first; the start program may replace them through Engine.SetResolutions.</summary>
+		public static Resolution[] resolutions { get; internal set; } = { new Resolution { width = 1280, height = 720 } };
 
 		public static void SetResolution(int width, int height, bool fullscreen) {
 			Screen.width = width;
@@ -29,7 +29,7 @@ namespace UnityEngine {
 	}
 
 	public enum RuntimePlatform {
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, LinuxPlayer = 13,
+		OSXEditor = 0, OSXPlayer = 1, OSXWebPlayer = 3, OSXDashboardPlayer = 4, LinuxPlayer = 13,
 	}
 
 	public static class Application {

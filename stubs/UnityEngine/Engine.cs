@@ -96,8 +96,6 @@ namespace UnityEngine {
 			Input.guiClick = new Vector2(x, y);
 		}
 
-		public static void SetAxis(string name, float v) { Input.axes[name] = v; }
-
 		public static void SetResolutions(Resolution[] modes) { Screen.resolutions = modes; }
 
 		/// <summary>Forgets every object, pending destroy, input, the quit flags, the clock and the window size.</summary>

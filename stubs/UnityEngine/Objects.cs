@@ -10,7 +10,6 @@ namespace UnityEngine {
 
 		/// <summary>Destroys a GameObject or Component after t seconds (at the end of this frame when t is 0).</summary>
 		public static void Destroy(Object obj, float t) { Engine.ScheduleDestroy(obj, t); }
-		public static void Destroy(Object obj) { Engine.ScheduleDestroy(obj, 0f); }
 	}
 
 	public sealed class GameObject : Object {
@@ -21,8 +20,6 @@ namespace UnityEngine {
 			Engine.Objects.Add(this);
 			AddComponent(typeof(Transform));
 		}
-
-		public GameObject() : this("New Game Object") { }
 
 		public Transform transform { get { return (Transform)components[0]; } }
 
@@ -73,7 +70,6 @@ namespace UnityEngine {
 	public class Transform : Component {
 		public Vector3 position;
 		public Quaternion rotation = Quaternion.identity;
-		public Vector3 localScale = Vector3.one;
 	}
 
 	public class Behaviour : Component {

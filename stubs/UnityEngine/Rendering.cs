@@ -12,28 +12,24 @@ namespace UnityEngine {
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		/// <summary>
-		/// The ray through a screen pixel (from the bottom-left). Orthographic: it starts on the camera's
-		/// plane, offset by (2*x/width-1)*orthographicSize*aspect along the camera's right and
-		/// (2*y/height-1)*orthographicSize along its up, and runs along the camera's forward.
+		/// The ray through a screen pixel (from the bottom-left), cast as an orthographic camera casts
+		/// it: it starts on the camera's plane, offset by (2*x/width-1)*orthographicSize*aspect along
+		/// the camera's right and (2*y/height-1)*orthographicSize along its up, and runs along the
+		/// camera's forward.
 		/// </summary>
 		public Ray ScreenPointToRay(Vector3 position) {
 			float nx = 2f * position.x / Screen.width - 1f;
 			float ny = 2f * position.y / Screen.height - 1f;
 			Quaternion q = transform.rotation;
 			Vector3 right = q * Vector3.right, up = q * Vector3.up, forward = q * Vector3.forward;
-			if (orthographic)
-				return new Ray(transform.position + right * (nx * orthographicSize * aspect) + up * (ny * orthographicSize), forward);
-			float h = Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			return new Ray(transform.position, forward + right * (nx * h * aspect) + up * (ny * h));
+			return new Ray(transform.position + right * (nx * orthographicSize * aspect) + up * (ny * orthographicSize), forward);
 		}
 	}
 
 	public class Texture : Object { }
 
 	public class Texture2D : Texture {
-		public int width, height;
-
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	public class Shader : Object {
@@ -41,10 +37,9 @@ namespace UnityEngine {
 	}
 
 	public class Material : Object {
-		public Shader shader;
 		public int renderQueue;
 
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Shader shader) { }
 	}
 
 	public class Renderer : Component {
@@ -84,7 +79,7 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>A box of the given size round center, in the local space of the object's transform (position, rotation, localScale).</summary>
+	/// <summary>A box of the given size round center, moved by the object's position (not turned or scaled).</summary>
 	public class BoxCollider : Component {
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
@@ -92,22 +87,17 @@ namespace UnityEngine {
 		/// <summary>Hits the box's surface where the ray enters it (or the ray's origin when it starts inside).</summary>
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
 			hitInfo = new RaycastHit();
-			Transform t = transform;
-			Quaternion inv = Quaternion.Inverse(t.rotation);
-			Vector3 o = inv * (ray.origin - t.position), d = inv * ray.direction;
+			Vector3 o = ray.origin - transform.position, d = ray.direction;
 			float[] lo = { center.x - size.x / 2, center.y - size.y / 2, center.z - size.z / 2 };
 			float[] hi = { center.x + size.x / 2, center.y + size.y / 2, center.z + size.z / 2 };
-			float[] scale = { t.localScale.x, t.localScale.y, t.localScale.z };
 			float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z };
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			for (int i = 0; i < 3; i++) {
-				float a = lo[i] * scale[i], b = hi[i] * scale[i];
-				if (a > b) { float s = a; a = b; b = s; }
 				if (ds[i] == 0f) {
-					if (os[i] < a || os[i] > b) return false;
+					if (os[i] < lo[i] || os[i] > hi[i]) return false;
 					continue;
 				}
-				float t1 = (a - os[i]) / ds[i], t2 = (b - os[i]) / ds[i];
+				float t1 = (lo[i] - os[i]) / ds[i], t2 = (hi[i] - os[i]) / ds[i];
 				tmin = Mathf.Max(tmin, Mathf.Min(t1, t2));
 				tmax = Mathf.Min(tmax, Mathf.Max(t1, t2));
 			}
@@ -115,7 +105,6 @@ namespace UnityEngine {
 			float hit = Mathf.Max(tmin, 0f);
 			if (hit > distance) return false;
 			hitInfo.point = ray.origin + ray.direction * hit;
-			hitInfo.distance = hit;
 			return true;
 		}
 	}
