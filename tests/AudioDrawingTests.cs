@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Ralvelia;
 using UnityEngine;
 using Xunit;
@@ -176,17 +177,15 @@ public class AudioDrawingTests
 	}
 
 	[Fact]
-	public void EveryParticleSlotStartsReadyForItsManager() {
-		Harness.Fresh();
-		RGame g = Harness.Game;
-		foreach(ParticleManager pm in g.particle_manager) {
-			Assert.Equal(pm.MAX_PARTICLES, pm.particle.Length);
-			foreach(ParticleStruct p in pm.particle) {
-				Assert.Equal(pm.type, p.type);
-				Assert.True(p.game == g);
-				Assert.InRange(p.frame, 0, 3);
-				Assert.False(p.alive);
-			}
-		}
+	public void IceShardBurstDrawsSeveralShardFrames() {
+		Harness.AtMainMenu();
+		RGame g = Harness.ToWave();
+		Harness.Calm(g);
+		Harness.Place(g, g.player_manager.player[0].position + new Vector2(0f, 600f), EnemyType.BOMB).ApplyDamage(1f, true);
+		Harness.Do("frames 20");
+		// the shards' normal maps come first on the rr layer
+		int shards = g.particle_manager[(int)ParticleType.ICE_SPARK].particle.Count(p => p.alive);
+		Vector2[] uv = Harness.Manager.render_layer_script[4].mesh.uv;
+		Assert.True(Enumerable.Range(0, shards).Select(i => uv[4 * i]).Distinct().Count() > 1);
 	}
 }

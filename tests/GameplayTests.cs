@@ -37,11 +37,7 @@ public class GameplayTests
 		Harness.Do("press Return", "frames 20", "press DownArrow");
 		Assert.Equal(GameState.GS_WAVES_SELECT, g.game_state);
 		Assert.Equal(0, g.menu_selection);
-		// as if wave 1 had been cleared before: up wraps past the locked 8..3
-		g.stats.high_wave_unlocked = 1;
-		Harness.Do("press UpArrow");
-		Assert.Equal(1, g.menu_selection);
-		Harness.Do("press DownArrow", "press Return", "frames 20", "press DownArrow", "press Return", "frames 20");
+		Harness.Do("press Return", "frames 20", "press DownArrow", "press Return", "frames 20");
 		Assert.True(g.practice);
 		Assert.Equal(GameSubState.HOW_TO_PLAY, Sub(g));
 		Assert.True(Shows(g, UIElementType.HOW_TO_PLAY));
@@ -80,6 +76,12 @@ public class GameplayTests
 		Assert.Equal(GameSubState.GAMEPLAY, Sub(g));
 		Assert.Equal(2, g.wave_num);
 		Assert.Equal(new[] { 2000f, 1500f }, new[] { g.arena_width, g.arena_height });
+
+		// wave 1 cleared stays unlocked at the next start: up wraps past the locked 8..3 to wave 2
+		Harness.Restart();
+		Harness.Do("frames 30", "press Return", "frames 20", "press UpArrow");
+		Assert.Equal(GameState.GS_WAVES_SELECT, Harness.Game.game_state);
+		Assert.Equal(1, Harness.Game.menu_selection);
 	}
 
 	[Fact]
@@ -211,6 +213,9 @@ public class GameplayTests
 		Harness.Do("hold RightArrow 10");
 		Assert.Equal(edge, Cam.position.x);
 		Assert.True(edge < p.position.x - 300f);
+		// where a 4:3 view, 4/3 of its half-height wide, just fits past the wall's border
+		float half_h = RGame.SCREEN_CENTER.y / g.camera.scale;
+		Assert.Equal(g.arena_right + Ralvelia.Camera.BORDER - half_h * 4f / 3f, edge, 1);
 
 		float z = Cam.position.z;
 		g.enemies_killed = g.d_kill_goal;

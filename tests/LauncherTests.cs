@@ -102,6 +102,11 @@ public class LauncherTests : IDisposable
 			Steps(NEXT, NEXT, NEXT, NEXT, NEXT, PREV));
 		Harness.Do(START, "frames 30");
 		Assert.Equal((1, 1800, 1080, false), (Application.loadedLevel, Screen.width, Screen.height, Screen.fullScreen));
+		// the next start shows the custom size again
+		Defaults();
+		Harness.Restart(0);
+		Assert.Equal("1800x1080", Shown());
+		Assert.Contains("NOT IN CUSTOM ", Engine.GuiLabels);
 
 		// On a 1024x768 screen the sizes stop at 900x540, and the starting index is cut down to it.
 		Defaults();

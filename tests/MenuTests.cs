@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Ralvelia;
 using UnityEngine;
@@ -54,15 +56,14 @@ public class MenuTests
 		RGame g = Harness.AtMainMenu("Ada");
 		Harness.Do("press UpArrow");
 		Assert.Equal(5, g.menu_selection);
+		string saved = Path.Combine(Environment.GetEnvironmentVariable("RALVELIA_DATA"), "prefs.json");
 		Harness.Do("press Return", "frames 20");
 		Assert.False(Shows(g, UIElementType.MAIN_MENU));
 		Assert.False(Engine.quitting);
+		Assert.False(File.Exists(saved));
 		Harness.Do("frames 15");
 		Assert.True(Engine.quitting);
-
-		Harness.Restart();
-		Harness.Do("frames 30");
-		Assert.Equal((GameState.GS_MAIN_MENU, "Ada"), (Harness.Game.game_state, Harness.Game.player_name));
+		Assert.Contains("Ada", File.ReadAllText(saved));
 	}
 
 	[Fact]
@@ -74,16 +75,16 @@ public class MenuTests
 		Assert.True(Shows(g, UIElementType.OPTIONS_MENU));
 		Assert.True(MusicPlaying);
 		bool cycle = audio.music_cycle, vsync = g.option_vsync, xcam = g.option_xcam, pad = g.gamepad_360;
-		int speed = g.aim_sensitivity;
 
+		// the mouse speed row three times from the starting 2: 3, 4, then back to 1
 		Harness.Do("press Return", "press DownArrow", "press Return", "press DownArrow", "press Return",
-			"press DownArrow", "press DownArrow", "press Return", "press DownArrow", "press Return",
+			"press DownArrow", "press DownArrow", "press Return", "press Return", "press Return", "press DownArrow", "press Return",
 			"press DownArrow", "press Return", "press DownArrow", "press Return");
 		Assert.Equal(0f, audio.volume_fx);
 		Assert.Equal(0f, Engine.Objects.Last(o => o.name == "One shot audio").GetComponent<AudioSource>().volume);
 		Assert.False(MusicPlaying);
 		Assert.Equal(!cycle, audio.music_cycle);
-		Assert.Equal(speed % 4 + 1, g.aim_sensitivity);
+		Assert.Equal(1, g.aim_sensitivity);
 		Assert.Equal(vsync ? 0 : 1, QualitySettings.vSyncCount);
 		Assert.Equal(!xcam, g.option_xcam);
 		Assert.Equal(pad ? KeyCode.JoystickButton1 : KeyCode.JoystickButton0, g.input.kc_gp_select1);

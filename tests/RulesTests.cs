@@ -143,5 +143,27 @@ public class RulesTests
 		}
 		Assert.Equal(3, g.enemy_manager.enemy.Count(e => e.alive && e.type == EnemyType.SWARM));
 		Assert.Equal(5, g.enemy_manager.enemy.Count(e => e.alive && e.type == EnemyType.BOMB));
+
+		// a long fight: a group every few frames, and each second every enemy bursts as at a
+		// wave's end; the slots of the fallen are taken again, so new enemies keep coming
+		g.d_max_non_bombs = 295;
+		g.d_spawn_swarm = 0.1f;
+		bool[] was = new bool[EnemyManager.MAX_ENEMIES];
+		int made = 0, late = 0;
+		for(int f = 1; f <= 600; f++) {
+			g.player_manager.player[0].damage_timer = 1f;
+			Harness.Do("frames 1");
+			for(int i = 0; i < was.Length; i++) {
+				bool now = g.enemy_manager.enemy[i].alive;
+				made += now && !was[i] ? 1 : 0;
+				late += now && !was[i] && f > 540 ? 1 : 0;
+				was[i] = now;
+			}
+			if(f % 60 == 0) {
+				g.enemy_manager.DestroyAllExplode();
+			}
+		}
+		Assert.True(made > EnemyManager.MAX_ENEMIES);
+		Assert.True(late > 0);
 	}
 }

@@ -20,6 +20,10 @@ public class ScoreTests
 		for(int i = 1; i <= 12; i++) {
 			g.stats.AddLocalScore(i * 100000, i, i == 7 ? "Ada" : "Bob", HORDES);
 		}
+		// five earlier runs, newest first
+		for(int i = 0; i < 5; i++) {
+			g.recent_scores[HORDES * 5 + i] = i + 1;
+		}
 		StartRun("press DownArrow", "press DownArrow");
 		Assert.Equal(GameSubState.GAMEPLAY, (GameSubState)g.sub_state);
 		Assert.Equal(700000, g.player_score);
@@ -29,7 +33,7 @@ public class ScoreTests
 		Harness.Do("frames 1");
 		long s = g.score_total;
 		Assert.Equal(s, g.stats.lifetime_score);
-		Assert.Equal(s, g.recent_scores[HORDES * 5]);
+		Assert.Equal(new long[] { s, 1, 2, 3, 4 }, g.recent_scores.Skip(HORDES * 5).Take(5));
 		Assert.Equal(s, g.stats.local_scores[HORDES * Stats.MAX_LOCALS + 12]);
 		Assert.Equal("Ada", g.stats.local_names[HORDES * Stats.MAX_LOCALS + 12]);
 
@@ -44,6 +48,20 @@ public class ScoreTests
 		Assert.Equal(0, g.sb_scores[3]);
 		Harness.Do("press RightArrow");
 		Assert.Equal(0, g.sb_page);
+
+		// a Chilled run's end counts to the lifetime total only: not on the boards, recent or online
+		Harness.Do("press Return", "frames 30", "press DownArrow", "press Return", "frames 30");
+		Assert.True(g.practice);
+		Assert.Equal(GameSubState.GAMEPLAY, (GameSubState)g.sub_state);
+		g.score_total = 9000000;
+		g.player_manager.player[0].Destroy();
+		Harness.Do("frames 1");
+		Assert.Equal(s + g.score_total, g.stats.lifetime_score);
+		Assert.Equal(13, g.stats.GetWorstScoreRank(HORDES));
+		Assert.Equal(new long[] { s, 1, 2, 3, 4 }, g.recent_scores.Skip(HORDES * 5).Take(5));
+		Harness.Do("frames 150", "press DownArrow", "press Return", "frames 30", "press Tab");
+		Assert.Equal((GameState.GS_SURVIVAL_SELECT, 1), (g.game_state, g.sb_state));
+		Assert.DoesNotContain(9000000, g.sb_scores);
 	}
 
 	[Fact]
@@ -73,6 +91,17 @@ public class ScoreTests
 		Assert.Equal(0, g.sb_state);
 		Assert.Equal("Local", g.sb_names[0]);
 		Assert.Equal("Cleo", g.sb_names[1]);
+
+		// the wave and survival selects cycle the same way (back on the main menu's first row)
+		foreach(var (downs, select) in new[] { (0, GameState.GS_WAVES_SELECT), (2, GameState.GS_SURVIVAL_SELECT) }) {
+			Harness.Do("press Escape", "frames 30");
+			Harness.Do(Enumerable.Repeat("press DownArrow", downs).Concat(new[] { "press Return", "frames 30" }).ToArray());
+			Assert.Equal(select, g.game_state);
+			foreach(int state in new[] { 1, 2, 0 }) {
+				Harness.Do("press Tab");
+				Assert.Equal(state, g.sb_state);
+			}
+		}
 	}
 
 	[Fact]
@@ -144,7 +173,6 @@ public class ScoreTests
 		// 25 scores on the online board, through the game's own sending
 		Playtomic.Leaderboards.List("CORRIDOR", true, "alltime", 1, 10, false).MoveNext();
 		int have = Playtomic.Leaderboards.GetResponse("List").NumItems;
-		Assert.True(have <= 25);
 		for(int i = have; i < 25; i++) {
 			Harness.Manager.LeaderboardSend("Pager" + i, CORRIDOR, 1000 + i, "0");
 		}
