@@ -82,54 +82,26 @@ namespace Ralvelia
 		}
 
 		/// <summary>
-		/// Clamps the entity inside the arena and its rounded corners, inset by size, and removes
+		/// Keeps the entity inside the arena and its rounded corners, inset by size, and removes
 		/// the outward part of movement and direction. Returns true when a border was hit.
 		/// </summary>
 		public bool CollideWithBorders()
 		{
-			bool hit = false;
-			if (position.x < game.arena_left + size)
-			{
-				position.x = game.arena_left + size;
-				movement.x = Mathf.Max(0f, movement.x);
-				direction.x = Mathf.Max(0f, direction.x);
-				hit = true;
-			}
-			else if (position.x > game.arena_right - size)
-			{
-				position.x = game.arena_right - size;
-				movement.x = Mathf.Min(0f, movement.x);
-				direction.x = Mathf.Min(0f, direction.x);
-				hit = true;
-			}
-			if (position.y < game.arena_top + size)
-			{
-				position.y = game.arena_top + size;
-				movement.y = Mathf.Max(0f, movement.y);
-				direction.y = Mathf.Max(0f, direction.y);
-				hit = true;
-			}
-			else if (position.y > game.arena_bottom - size)
-			{
-				position.y = game.arena_bottom - size;
-				movement.y = Mathf.Min(0f, movement.y);
-				direction.y = Mathf.Min(0f, direction.y);
-				hit = true;
-			}
-			// In a corner square the wall is an arc of radius arena_corner about the inset pivot.
+			// The wall lies arena_corner beyond the arena inset by arena_corner: straight along its
+			// sides and an arc round its corners, so it is measured from the nearest inset point.
 			float c = game.arena_corner;
 			Vector2 pivot = new Vector2(Mathf.Clamp(position.x, game.arena_left + c, game.arena_right - c), Mathf.Clamp(position.y, game.arena_top + c, game.arena_bottom - c));
 			Vector2 out_dir = position - pivot;
 			float reach = c - size;
-			if (out_dir.sqrMagnitude > reach * reach)
+			if (out_dir.sqrMagnitude <= reach * reach)
 			{
-				out_dir.Normalize();
-				position = pivot + out_dir * reach;
-				movement -= out_dir * Mathf.Max(0f, Vector2.Dot(movement, out_dir));
-				direction -= out_dir * Mathf.Max(0f, Vector2.Dot(direction, out_dir));
-				hit = true;
+				return false;
 			}
-			return hit;
+			out_dir.Normalize();
+			position = pivot + out_dir * reach;
+			movement -= out_dir * Mathf.Max(0f, Vector2.Dot(movement, out_dir));
+			direction -= out_dir * Mathf.Max(0f, Vector2.Dot(direction, out_dir));
+			return true;
 		}
 
 		public void AddToCell()

@@ -160,9 +160,9 @@ namespace Ralvelia
         }
 
         /// <summary>
-        /// Live enemies within r1 are hit and those out to r2 pushed away, by their push. Returns the kills; an
-        /// enemy already lit (a fusing bomb, a burning shell) is hit again but not counted again,
-        /// as a growing nova reaches it every frame.
+        /// Live enemies within r1 are hit and those out to r2 pushed away, each by its push.
+        /// Returns the kills; an enemy already lit (a fusing bomb, a burning shell) is hit again
+        /// but not counted again, as a growing nova reaches it every frame.
         /// </summary>
         private int Explode(Vector2 pos, float r1, float r2, float strength, bool kill_count, int mult, bool gradient)
         {
