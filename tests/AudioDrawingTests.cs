@@ -24,7 +24,7 @@ public class AudioDrawingTests
 		Assert.Equal(0f, Last("One shot audio").volume);
 		Harness.Do("press Minus", "press UpArrow");
 		Assert.True(Last("One shot audio").volume > 0f);
-		Harness.Do("press Equals");
+		Harness.Do("frames 300", "press Equals");
 		Assert.False(Music.isPlaying);
 
 		// turned on again in another state: that state's clip
@@ -35,6 +35,7 @@ public class AudioDrawingTests
 		Assert.InRange(track, 2, 4);
 		Assert.True(Music.isPlaying);
 		Assert.Same(Audio.music_clips[track], Music.clip);
+		Assert.InRange(Music.time, 0f, 0.1f);
 
 		float full = Music.volume;
 		Harness.Do("press Escape", "frames 30");

@@ -11,7 +11,7 @@ namespace UnityEngine {
 
 	/// <summary>A playing source's time advances by deltaTime * pitch each frame; it wraps at clip.length when looping, otherwise it stops there.</summary>
 	public class AudioSource : Behaviour {
-		public AudioClip clip;
+		AudioClip current_clip;
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
@@ -20,6 +20,12 @@ namespace UnityEngine {
 		bool playing, paused;
 
 		public bool isPlaying { get { return playing; } }
+
+		/// <summary>Setting a different clip stops the source, so the next Play starts it from the beginning.</summary>
+		public AudioClip clip {
+			get { return current_clip; }
+			set { if (value != current_clip) Stop(); current_clip = value; }
+		}
 
 		public float time {
 			get { return play_time; }
