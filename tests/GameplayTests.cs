@@ -244,7 +244,10 @@ public class GameplayTests
 		Harness.Do("click 640 468", "frames 20");
 		Assert.Equal(GameState.GS_SURVIVAL_SELECT, g.game_state);
 
-		Harness.Do("press Return", "frames 20", "press Return", "frames 20", "click 640 468", "frames 40");
+		// a difficulty chosen with the button held: the how-to-play panel waits for a new click
+		Harness.Do("press Return", "frames 20", "mouse 640 468", "hold Mouse0 30");
+		Assert.True(Shows(g, UIElementType.HOW_TO_PLAY));
+		Harness.Do("click 640 468", "frames 40");
 		Assert.Equal(GameSubState.GAMEPLAY, Sub(g));
 		Assert.True(Screen.lockCursor);
 		Harness.Do("mouse 1140 468");

@@ -71,6 +71,12 @@ public class RulesTests
 		UIElement[] meters = Harness.Showing(UIElementType.COMBO_METER).OrderBy(e => e.tex_index).ToArray();
 		Assert.Equal(new long[] { 2, 1, 1 }, meters.Select(e => e.total));
 		Assert.Equal(new[] { 1, 2, 2 }, meters.Select(e => e.tex_index));
+
+		// a chain's kills speed up the spawn timers, at most three times
+		g.spawn_manager.IncreaseSpawnAccelerator(5f);
+		float t = g.spawn_manager.enemy_timer;
+		Harness.Do("frames 1");
+		Assert.Equal(3f * RGame.FRAMETIME, t - g.spawn_manager.enemy_timer, 3);
 	}
 
 	[Fact]

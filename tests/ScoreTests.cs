@@ -198,5 +198,10 @@ public class ScoreTests
 		Assert.Equal(0, g.sb_page);
 		Harness.Do("press LeftArrow");
 		Assert.Equal(2, g.sb_page);
+
+		// a row chosen by the mouse shows its own board
+		Harness.Do("press Tab", "press Tab", "mouse 250 150");
+		Assert.Equal((0, 0, 0), (g.sb_state, g.menu_selection, g.sb_page));
+		Assert.Equal(0, g.sb_scores[0]);
 	}
 }

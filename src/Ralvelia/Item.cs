@@ -310,7 +310,7 @@ namespace Ralvelia
             Vector2 temp = Vector2.zero;
             float mag, distdist;            
 
-            for (int i = 0; i < PlayerManager.MAX_PLAYERS; i++)
+            for (int i = 0; i < PlayerManager.MAX_PLAYERS && alive; i++)
             {
                 if (game.player_manager.player[i].alive)
                 {

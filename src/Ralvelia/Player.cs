@@ -60,6 +60,7 @@ public class Player : EntityBase{
 	{
 	 player_num = p_num;
 	 entity_num = player_num;
+	 position = p;
 	 entity_type = EntityType.PLAYER;
 
 	 alpha = 0f;

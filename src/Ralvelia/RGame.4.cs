@@ -572,9 +572,10 @@ namespace Ralvelia
 
         public void SurvivalSelectUpdate()
         {
-            if (sub_state == 1)
+            if (sub_state == 1 && MouseSelectUpdate())
             {
-                MouseSelectUpdate();
+                sb_page = 0;
+                LoadSBData(sb_page, menu_selection + 1 + CHALLENGES);
             }
 
             Vector2 spawn = SCREEN_CENTER;
@@ -1030,9 +1031,10 @@ namespace Ralvelia
 
         public void ChallengeSelectUpdate()
         {
-            if (sub_state == 1)
+            if (sub_state == 1 && MouseSelectUpdate())
             {
-                MouseSelectUpdate();
+                sb_page = 0;
+                LoadSBData(sb_page, menu_selection + 1);
             }
 
             Vector2 spawn = SCREEN_CENTER;
@@ -1268,7 +1270,7 @@ namespace Ralvelia
                     }
                     break;
                 case 4:
-                    ending_fade = Mathf.Max(0.0f, 1.0f - (ending_fade));
+                    ending_fade = Mathf.Max(0.0f, 1.0f - (state_timer));
                     fade_fill = state_timer;
                     // The fade lasts one second. Afterwards the ending returns to wave select in
                     // wave mode or to challenge select otherwise.

@@ -210,7 +210,7 @@ namespace Ralvelia
               how_to_play = false;
               ui_manager[1].CreateUIElement(SCREEN_CENTER, 8000, UIElementType.HOW_TO_PLAY );
             }
-            else if ( input.PushedSelect() || input.PushedBack() || Input.GetKey(input.kc_ms_select) ) // dismiss
+            else if ( input.PushedSelect() || input.PushedBack() || Input.GetKeyDown(input.kc_ms_select) ) // dismiss
             {
               ui_manager[1].DestroyType(UIElementType.HOW_TO_PLAY);
               audio.PlayCue(17);

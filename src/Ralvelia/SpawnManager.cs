@@ -536,11 +536,12 @@ public class SpawnManager
 	/// </summary>
 	public void Update () {
 		if (game.sub_state == 3) {
-			// The accelerator decays by 0.25 per second toward its floor of 1.
+			// The accelerator speeds up every timer below; it decays by 0.25 per second toward its
+			// floor of 1.
 			// IncreaseSpawnAccelerator lets it rise to at most 3.
 			spawn_acc = Mathf.Max (1f, spawn_acc - RGame.FRAMETIME * 0.25f);
 
-			enemy_timer -= RGame.FRAMETIME;
+			enemy_timer -= RGame.FRAMETIME * spawn_acc;
 			if (game.d_spawn_swarm > 0 && enemy_timer <= 0) {
 				SetNewEnemyTime ();
 				SpawnEnemyGroup ();
@@ -549,25 +550,25 @@ public class SpawnManager
 				group_size = Mathf.Min (group_size + 1, game.d_swarm_max_spawn);
 			}
 
-			shell_timer -= RGame.FRAMETIME;
+			shell_timer -= RGame.FRAMETIME * spawn_acc;
 			if (game.d_spawn_shell > 0 && shell_timer <= 0) {
 				SetNewShellTime ();
 				SpawnShell ();
 			}
 
-			hunter_timer -= RGame.FRAMETIME;
+			hunter_timer -= RGame.FRAMETIME * spawn_acc;
 			if (game.d_spawn_hunter > 0 && hunter_timer <= 0) {
 				SetNewHunterTime ();
 				SpawnHunter ();
 			}
 
-			blackhole_timer -= RGame.FRAMETIME;
+			blackhole_timer -= RGame.FRAMETIME * spawn_acc;
 			if (game.d_spawn_blackhole > 0 && blackhole_timer <= 0) {
 				SetNewBlackholeTime ();
 				SpawnBlackhole ();
 			}
 
-			bomb_timer -= RGame.FRAMETIME;
+			bomb_timer -= RGame.FRAMETIME * spawn_acc;
 			if (game.d_spawn_bomb > 0 && bomb_timer <= 0) {
 				SetNewBombTime ();
 				SpawnBomb ();

@@ -802,9 +802,7 @@ namespace Ralvelia
 			// COUNTDOWN INFO
 			pos += Vector2.up * 280f;
 			c = game.C_blue2;
-			// This alpha is not multiplied by CONVERT, so Color.a here goes far above 1, unlike
-			// the 0.9 used on the bar above.
-			c.a = 224f * alpha * fade;
+			c.a = 224f * CONVERT * alpha * fade;
 			game.DrawSpriteBarHorizontal(pos, 0.75f, 0.75f, 6f, c, 37);
 
 			c = Color.Lerp(game.C_blue5, game.C_blue6, anim_state2 * 0.5f);
