@@ -68,7 +68,7 @@ namespace Ralvelia
 		/// For example, 2*PI / 48 is about 0.131 radians, or 7.5 degrees, per level-progress
 		/// segment.
 		/// </summary>
-		public static float ANGLE_INC = RGame.DEGREES_360 / (float)INCREMENTS;
+		public static float ANGLE_INC = RGame.DEGREES_360 / INCREMENTS;
 		/// <summary>
 		/// The radius in pixels of the ring of level-progress segments around the element position.
 		/// </summary>
@@ -205,7 +205,7 @@ namespace Ralvelia
 					// The progress fraction for waves is kills / goal. For example, 12 / 48 = 0.25
 					// lights 12 of the 48 ring segments. A zero d_kill_goal would make this
 					// infinity or NaN.
-					anim_state3 = (float)game.enemies_killed / (float)game.d_kill_goal;
+					anim_state3 = (float)game.enemies_killed / game.d_kill_goal;
 				}
 				
 				if (game.sub_state == 4)
@@ -1089,7 +1089,7 @@ namespace Ralvelia
 			if (anim_state4 > 0f)
 			{
 				Color bc = Color.Lerp(game.C_yellow5, game.C_yellow6, anim_state2);
-				c = Color.Lerp(c, bc, (float)anim_state4);
+				c = Color.Lerp(c, bc, anim_state4);
 			}
 			
 			c.a = alpha;
@@ -1778,8 +1778,8 @@ namespace Ralvelia
 			pos.y += STRING_OFFSET * scale * 2f;
 			// The shadow and the main colour share this alpha, which is the element alpha times
 			// alpha_mod/255.
-			c1.a = (float)alpha * alpha_mod * CONVERT;
-			c2.a = (float)alpha * alpha_mod * CONVERT;
+			c1.a = alpha * alpha_mod * CONVERT;
+			c2.a = alpha * alpha_mod * CONVERT;
 			
 			switch (so)
 			{
@@ -1804,7 +1804,7 @@ namespace Ralvelia
 		{
 			// Temp offset for fetty fonts.
 			pos.y += STRING_OFFSET * scale * 2f;
-			c1.a = (float)alpha * alpha_mod * CONVERT;
+			c1.a = alpha * alpha_mod * CONVERT;
 			
 			switch (so)
 			{
@@ -1824,8 +1824,8 @@ namespace Ralvelia
 		{
 			// Temp offset for fetty fonts.
 			pos.y += STRING_OFFSET * scale * 1f;
-			c1.a = (float)alpha * alpha_mod * CONVERT;
-			c2.a = (float)alpha * alpha_mod * CONVERT;
+			c1.a = alpha * alpha_mod * CONVERT;
+			c2.a = alpha * alpha_mod * CONVERT;
 			
 			switch (so)
 			{
@@ -1848,7 +1848,7 @@ namespace Ralvelia
 		{
 			// Temp offset for fetty fonts.
 			pos.y += STRING_OFFSET * scale * 1f;
-			c1.a = (float)alpha * alpha_mod * CONVERT;
+			c1.a = alpha * alpha_mod * CONVERT;
 			
 			switch (so)
 			{
@@ -1874,7 +1874,7 @@ namespace Ralvelia
 			// give a centre at (50,20) with a half-size of (50,20).
 			Vector2 size = (v2 - v1) / 2f;
 			Vector2 pos = v1 + size;
-			c.a = (float)alpha * alpha_mod * CONVERT;
+			c.a = alpha * alpha_mod * CONVERT;
 			// Offset that Texture!
 			game.DrawSprite(pos, size * BOX_SCALE, c, 33);
 		}
@@ -1883,7 +1883,7 @@ namespace Ralvelia
 		{
 			Vector2 size = Vector2.right * sx + Vector2.up * sy;
 			Vector2 pos = v1;
-			c.a = (float)alpha * alpha_mod * CONVERT;
+			c.a = alpha * alpha_mod * CONVERT;
 			// Offset that Texture!
 			game.DrawSprite(pos, size * BOX_SCALE, c, 33);
 		}
@@ -1892,7 +1892,7 @@ namespace Ralvelia
 		{
 			Vector2 size = (v2 - v1) / 2f;
 			Vector2 pos = v1 + size;
-			c.a = (float)alpha * alpha_mod * CONVERT;
+			c.a = alpha * alpha_mod * CONVERT;
 			// Offset that Texture!
 			game.DrawSprite(pos, size * BOX_SCALE, c, 34);
 		}
@@ -1901,7 +1901,7 @@ namespace Ralvelia
 		{
 			Vector2 size = Vector2.right * sx + Vector2.up * sy;
 			Vector2 pos = v1;
-			c.a = (float)alpha * alpha_mod * CONVERT;
+			c.a = alpha * alpha_mod * CONVERT;
 			// Offset that Texture!
 			game.DrawSprite(pos, size * BOX_SCALE, c, 34);
 		}
@@ -1915,7 +1915,7 @@ namespace Ralvelia
 			float temp_x = size.x;
 			size.x = size.y;	
 			size.y = temp_x;
-			c.a = (float)alpha * alpha_mod * CONVERT;
+			c.a = alpha * alpha_mod * CONVERT;
 			// Offset that Texture!
 			game.DrawSpriteRotated(pos, size * BOX_SCALE, RGame.DEGREES_90, c, 34);
 		}
@@ -1927,7 +1927,7 @@ namespace Ralvelia
 			float temp_x = size.x;
 			size.x = size.y;	
 			size.y = temp_x;
-			c.a = (float)alpha * alpha_mod * CONVERT;
+			c.a = alpha * alpha_mod * CONVERT;
 			// Offset that Texture!
 			game.DrawSpriteRotated(pos, size * BOX_SCALE, RGame.DEGREES_90, c, 34);
 		}
