@@ -940,7 +940,7 @@ namespace Ralvelia
 		{
 			// The number of lit ring segments is truncated. For example, a progress of 0.99 * 48
 			// gives 47 lit segments.
-			int twelth = (int)(INCREMENTS * anim_state3);
+			int lit_segments = (int)(INCREMENTS * anim_state3);
 			float angle;
 			Vector2 pos = Vector2.zero;
 			Vector2 size = Vector2.zero;
@@ -955,7 +955,7 @@ namespace Ralvelia
 				{
 					// During the completion flash the whole ring is lit, and the flash level
 					// drives both its brightness and anim_state3.
-					twelth = INCREMENTS;
+					lit_segments = INCREMENTS;
 					anim_state3 = anim_state4 > 0.95f ? 1f : anim_state4;
 					c = Color.Lerp(game.C_blue4, game.C_blue2h, anim_state2);
 					c.a = alpha * 0.75f * anim_state4;
@@ -965,7 +965,7 @@ namespace Ralvelia
 					c = Color.Lerp(game.C_blue4, game.C_blue2h, anim_state2);
 					c.a = alpha * 0.5f;
 				}
-				for (int i = 0; i < twelth; i++)
+				for (int i = 0; i < lit_segments; i++)
 				{
 					// The 0.5 offset centres each segment in its 7.5 degree slot.
 					angle = ANGLE_INC * (i + 0.5f);
@@ -1133,8 +1133,8 @@ namespace Ralvelia
 					s = game.ConvertToScore(game.score_recent);
 					// The popup holds full opacity until the fade value drops below 0.5, then
 					// fades out linearly.
-					float d = Mathf.Min(1f, game.score_recent_fade * 2f);
-					DrawStringSmallShadow(s, position - Vector2.up * 40f, 1f + game.score_recent_fade * 0.1f, StringOffset.CENTER, c, bc, 255f * d);
+					float popup_alpha = Mathf.Min(1f, game.score_recent_fade * 2f);
+					DrawStringSmallShadow(s, position - Vector2.up * 40f, 1f + game.score_recent_fade * 0.1f, StringOffset.CENTER, c, bc, 255f * popup_alpha);
 				}
 			}
 		}
