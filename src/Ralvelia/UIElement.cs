@@ -1882,10 +1882,9 @@ namespace Ralvelia
 		public void DrawBox(Color c, Vector2 v1, float sx, float sy, float alpha_mod)
 		{
 			Vector2 size = Vector2.right * sx + Vector2.up * sy;
-			Vector2 pos = v1;
 			c.a = alpha * alpha_mod * CONVERT;
 			// Offset that Texture!
-			game.DrawSprite(pos, size * BOX_SCALE, c, 33);
+			game.DrawSprite(v1, size * BOX_SCALE, c, 33);
 		}
 		
 		public void DrawBoxGradientUpDown(Color c, Vector2 v1, Vector2 v2, float alpha_mod)
@@ -1900,10 +1899,9 @@ namespace Ralvelia
 		public void DrawBoxGradientUpDown(Color c, Vector2 v1, float sx, float sy, float alpha_mod)
 		{
 			Vector2 size = Vector2.right * sx + Vector2.up * sy;
-			Vector2 pos = v1;
 			c.a = alpha * alpha_mod * CONVERT;
 			// Offset that Texture!
-			game.DrawSprite(pos, size * BOX_SCALE, c, 34);
+			game.DrawSprite(v1, size * BOX_SCALE, c, 34);
 		}
 		
 		public void DrawBoxGradientLeftRight(Color c, Vector2 v1, Vector2 v2, float alpha_mod)
@@ -1923,13 +1921,12 @@ namespace Ralvelia
 		public void DrawBoxGradientLeftRight(Color c, Vector2 v1, float sx, float sy, float alpha_mod)
 		{
 			Vector2 size = Vector2.right * sx + Vector2.up * sy;
-			Vector2 pos = v1;
 			float temp_x = size.x;
 			size.x = size.y;	
 			size.y = temp_x;
 			c.a = alpha * alpha_mod * CONVERT;
 			// Offset that Texture!
-			game.DrawSpriteRotated(pos, size * BOX_SCALE, RGame.DEGREES_90, c, 34);
+			game.DrawSpriteRotated(v1, size * BOX_SCALE, RGame.DEGREES_90, c, 34);
 		}
 		#endregion
 		
