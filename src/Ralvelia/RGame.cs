@@ -649,8 +649,8 @@ namespace Ralvelia
             this.atlas_height_n = 512;
             // Nine entries, matching indices 0..8 filled by InitAtlasN.
             this.atlas_coordinates_n = new RGame.AtlasCoordN[9];
-            // 256 entries, one per character, matching NUM_TEXT_CHARS.
-            this.char_infos = new CharacterInfo[256];
+            // One entry per character.
+            this.char_infos = new CharacterInfo[RGame.NUM_TEXT_CHARS];
             this.char_res_w = 288;
             this.char_res_h = 288;
             this.char_height = 50;
