@@ -1185,7 +1185,7 @@ namespace Ralvelia
             this.url_base2 = this.game_manager.render_layer_script[3];
             this.url_rr = this.game_manager.render_layer_script[4];
             this.url_top = this.game_manager.render_layer_script[5];
-            ((UnityEngine.Component)this.game_manager.camera_script).camera.backgroundColor = this.C_blue0;
+            this.game_manager.camera_script.camera.backgroundColor = this.C_blue0;
         }
 
         public void Draw()
