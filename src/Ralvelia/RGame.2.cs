@@ -466,12 +466,12 @@ namespace Ralvelia{
 			// by index of tex coords
 			for(int i=0; i<length; i++){
 				// derived
-				atlas_left_top_b[i].x = ((float)atlas_coordinates[i].left / (float)atlas_width);
+				atlas_left_top_b[i].x = ((float)atlas_coordinates[i].left / atlas_width);
 				// Atlas pixel rows count from the top but UV v counts from the bottom, so v is 1
 				// minus the normalised row. Example: top 256 in a 1024 tall atlas gives v 0.75.
-				atlas_left_top_b[i].y = 1f - ((float)atlas_coordinates[i].top / (float)atlas_height);
-				atlas_right_bottom_b[i].x = ((float)(atlas_coordinates[i].width + atlas_coordinates[i].left) / (float)atlas_width);
-				atlas_right_bottom_b[i].y = 1f - ((float)(atlas_coordinates[i].height + atlas_coordinates[i].top) / (float)atlas_height);
+				atlas_left_top_b[i].y = 1f - ((float)atlas_coordinates[i].top / atlas_height);
+				atlas_right_bottom_b[i].x = ((float)(atlas_coordinates[i].width + atlas_coordinates[i].left) / atlas_width);
+				atlas_right_bottom_b[i].y = 1f - ((float)(atlas_coordinates[i].height + atlas_coordinates[i].top) / atlas_height);
 				// Stored as half width and height, since DrawSpriteRotated offsets each corner
 				// from the centre.
 				atlas_sprite_size_b[i].x = atlas_coordinates[i].width*0.5f;
@@ -491,10 +491,10 @@ namespace Ralvelia{
 			// by index of tex coords
 			for(int i=0; i<length; i++){
 				// derived
-				atlas_left_top_n[i].x = ((float)atlas_coordinates_n[i].left / (float)atlas_width_n);
-				atlas_left_top_n[i].y = 1f - ((float)atlas_coordinates_n[i].top / (float)atlas_height_n);
-				atlas_right_bottom_n[i].x = ((float)(atlas_coordinates_n[i].width + atlas_coordinates_n[i].left) / (float)atlas_width_n);
-				atlas_right_bottom_n[i].y = 1f - ((float)(atlas_coordinates_n[i].height + atlas_coordinates_n[i].top) / (float)atlas_height_n);
+				atlas_left_top_n[i].x = ((float)atlas_coordinates_n[i].left / atlas_width_n);
+				atlas_left_top_n[i].y = 1f - ((float)atlas_coordinates_n[i].top / atlas_height_n);
+				atlas_right_bottom_n[i].x = ((float)(atlas_coordinates_n[i].width + atlas_coordinates_n[i].left) / atlas_width_n);
+				atlas_right_bottom_n[i].y = 1f - ((float)(atlas_coordinates_n[i].height + atlas_coordinates_n[i].top) / atlas_height_n);
 				atlas_sprite_size_n[i].x = atlas_coordinates_n[i].width*0.5f;
 				atlas_sprite_size_n[i].y = atlas_coordinates_n[i].height*0.5f;
 			}
@@ -540,10 +540,10 @@ namespace Ralvelia{
 				text_right_bottom[i].x = (left + char_infos[i].x + char_infos[i].width) / (float)atlas_width;
 				text_right_bottom[i].y = 1f - (top + char_infos[i].y + char_infos[i].height) / (float)atlas_height;
 
-				text_width_height[i].x = (float)char_infos[i].width / (float)char_base;
-				text_width_height[i].y = (float)char_infos[i].height / (float)char_base;
-				text_offset[i].x = (float)char_infos[i].xoffset / (float)char_base;
-				text_offset[i].y = (float)char_infos[i].yoffset / (float)char_base;
+				text_width_height[i].x = (float)char_infos[i].width / char_base;
+				text_width_height[i].y = (float)char_infos[i].height / char_base;
+				text_offset[i].x = (float)char_infos[i].xoffset / char_base;
+				text_offset[i].y = (float)char_infos[i].yoffset / char_base;
 
 				// slight alterations for poor alignment, font and char-specific
 				c = (char)i;
@@ -584,7 +584,7 @@ namespace Ralvelia{
 						break;
 				}
 
-				text_advance[i] = (float)char_infos[i].xadvance / (float)char_base;
+				text_advance[i] = (float)char_infos[i].xadvance / char_base;
 				// manual adjustment for paired letters, and spaces
 				if(c == 'j'){
 					text_advance[i] += 0.08f;
