@@ -381,10 +381,10 @@ namespace Ralvelia{
 			// not back, not corners
 			Color c = C_blue2h;
 			// Each side runs from the arena edge to 512 beyond the arena centre.
-			DrawLineLR(c, arena_left, ARENA_CENTER.x-512f, ARENA_CENTER.y, 8f);
-			DrawLineLR(c, arena_right, ARENA_CENTER.x+512f, ARENA_CENTER.y, 8f);
-			DrawLineUD(c, ARENA_CENTER.x, arena_top, ARENA_CENTER.y-512f, 8f);
-			DrawLineUD(c, ARENA_CENTER.x, arena_bottom, ARENA_CENTER.y+512f, 8f);
+			DrawLineLR(c, arena_left, ARENA_CENTER.x-512f, ARENA_CENTER.y, LINE_THICKNESS);
+			DrawLineLR(c, arena_right, ARENA_CENTER.x+512f, ARENA_CENTER.y, LINE_THICKNESS);
+			DrawLineUD(c, ARENA_CENTER.x, arena_top, ARENA_CENTER.y-512f, LINE_THICKNESS);
+			DrawLineUD(c, ARENA_CENTER.x, arena_bottom, ARENA_CENTER.y+512f, LINE_THICKNESS);
 
 			// corners
 			c = Color.Lerp(C_orange4, C_orange5, pulse_out);
