@@ -122,7 +122,6 @@ namespace Ralvelia{
 
 		private void DrawPlayer(){
 			Color c;
-			Vector2 V2 = Vector2.zero;
 			for(int i=0; i<player_manager.num_players; i++){
 				if(player_manager.player[i].alive){
 					c = player_manager.player[i].color0;
@@ -137,7 +136,6 @@ namespace Ralvelia{
 
 		private void DrawPlayer3(){
 			Color c;
-			Vector2 V2 = Vector2.zero;
 			for(int i=0; i<player_manager.num_players; i++){
 				if(player_manager.player[i].alive){
 					c = Color.Lerp(player_manager.player[i].color3, player_manager.player[i].color2, player_manager.player[i].pulse_out * 0.5f);
@@ -331,7 +329,6 @@ namespace Ralvelia{
 		}
 
 		private void DrawItems(){
-			Vector2 V2 = Vector2.zero;
 			Color c;
 			Item I;
 			for(int i=0; i<ItemManager.MAX_ITEMS; i++){
