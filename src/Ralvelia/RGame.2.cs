@@ -353,10 +353,9 @@ namespace Ralvelia{
 		}
 
 		private void DrawItems2(){
-			int i = blackhole_num;
 			// blackhole_num of -1 means no black hole; any other value must be a valid item index.
-			if(i>-1 && item_manager.item[i].alive){
-				Item I = item_manager.item[i];
+			if(blackhole_num>-1 && item_manager.item[blackhole_num].alive){
+				Item I = item_manager.item[blackhole_num];
 				Color color = Color.white;
 				color.a = I.alpha * 0.7f + I.pulse_out * 0.3f;
 				DrawSpriteRotated(I.position, I.scale2, I.rotation, color, I.texture_index3);
@@ -406,10 +405,9 @@ namespace Ralvelia{
 		private void DrawBGGradient(){
 		// bg
 			// grad should cover doors
-			Color c = C_blue2h;
 			// A 2048 square quad is sized so the rotating gradient still covers the arena at any
 			// angle.
-			DrawQuadFullRotated(ARENA_CENTER, Vector2.one * 2048, bg_rot, c);
+			DrawQuadFullRotated(ARENA_CENTER, Vector2.one * 2048, bg_rot, C_blue2h);
 		}
 
 		private void DrawCorner(Color c, float x, float y, float s, float rotation){
