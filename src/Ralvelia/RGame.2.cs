@@ -597,8 +597,8 @@ namespace Ralvelia{
 			// Fades every quad written so far in the current layer; must run before EndDrawing,
 			// and quads added afterwards are unaffected. Pushes faded quads back in z by up to 150
 			// at fade 0.
-			start_index = quadIndex * 4;
-			for(int i=0; i<start_index; i++){
+			fade_vertex_count = quadIndex * 4;
+			for(int i=0; i<fade_vertex_count; i++){
 				colors[i].r *= fade;
 				colors[i].g *= fade;
 				colors[i].b *= fade;

@@ -171,7 +171,7 @@ namespace Ralvelia
 
         public float z_offset;
 
-        private int start_index;
+        private int fade_vertex_count;
 
         public CharacterInfo[] char_infos;
 
