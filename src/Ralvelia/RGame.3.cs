@@ -22,40 +22,40 @@ namespace Ralvelia
 				float sine = Mathf.Sin(rotation);
 				float cosine = Mathf.Cos(rotation);
 					
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x;
+        vertices[start_index + 0].x = position.x;
         // rotation is in radians, and positive values turn the quad clockwise in the y-up output
         // space. Example: rotation of a quarter turn gives sine 1 and cosine 0. With sized scale
         // (2, 1), corner 1 sits at offset (2, 0), corner 2 at (2, -4) and corner 3 at (0, -4).
-        vertices[x + 1].x = position.x + sine * scale.y*2f;
-        vertices[x + 2].x = position.x + cosine * scale.x*2f + sine * scale.y*2f;
-        vertices[x + 3].x = position.x + cosine * scale.x*2f;
+        vertices[start_index + 1].x = position.x + sine * scale.y*2f;
+        vertices[start_index + 2].x = position.x + cosine * scale.x*2f + sine * scale.y*2f;
+        vertices[start_index + 3].x = position.x + cosine * scale.x*2f;
 
 	      // Input y points down and output y points up, so only the position is negated. The
 	      // offsets are added in output space.
-	      vertices[x + 0].y = -position.y;
-        vertices[x + 1].y = -position.y + cosine * scale.y*2f;
-        vertices[x + 2].y = -position.y + cosine * scale.y*2f - sine * scale.x*2f;
-        vertices[x + 3].y = -position.y - sine * scale.x*2f;
+	      vertices[start_index + 0].y = -position.y;
+        vertices[start_index + 1].y = -position.y + cosine * scale.y*2f;
+        vertices[start_index + 2].y = -position.y + cosine * scale.y*2f - sine * scale.x*2f;
+        vertices[start_index + 3].y = -position.y - sine * scale.x*2f;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
@@ -75,38 +75,38 @@ namespace Ralvelia
 			// numTotalQuads entries.
 			if (quadIndex < numTotalQuads)
 			{				
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
         // Corner order for every quad in this file is 0 bottom-left, 1 top-left, 2 top-right, 3
         // bottom-right, in output space. The UV lines below give corner 1 atlas_left_top and
         // corner 3 atlas_right_bottom, so the image stays upright.
-        vertices[x + 0].x = position.x - scale.x;
-        vertices[x + 1].x = position.x - scale.x;
-        vertices[x + 2].x = position.x + scale.x;
-        vertices[x + 3].x = position.x + scale.x;
+        vertices[start_index + 0].x = position.x - scale.x;
+        vertices[start_index + 1].x = position.x - scale.x;
+        vertices[start_index + 2].x = position.x + scale.x;
+        vertices[start_index + 3].x = position.x + scale.x;
 
-        vertices[x + 0].y = -position.y - scale.y;
-        vertices[x + 1].y = -position.y + scale.y;
-        vertices[x + 2].y = -position.y + scale.y;
-        vertices[x + 3].y = -position.y - scale.y;
+        vertices[start_index + 0].y = -position.y - scale.y;
+        vertices[start_index + 1].y = -position.y + scale.y;
+        vertices[start_index + 2].y = -position.y + scale.y;
+        vertices[start_index + 3].y = -position.y - scale.y;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
@@ -125,35 +125,35 @@ namespace Ralvelia
 
 			if (quadIndex < numTotalQuads)
 			{				
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - w;
-        vertices[x + 1].x = position.x - w;
-        vertices[x + 2].x = position.x + w;
-        vertices[x + 3].x = position.x + w;
+        vertices[start_index + 0].x = position.x - w;
+        vertices[start_index + 1].x = position.x - w;
+        vertices[start_index + 2].x = position.x + w;
+        vertices[start_index + 3].x = position.x + w;
 
-        vertices[x + 0].y = -position.y - h;
-        vertices[x + 1].y = -position.y + h;
-        vertices[x + 2].y = -position.y + h;
-        vertices[x + 3].y = -position.y - h;
+        vertices[start_index + 0].y = -position.y - h;
+        vertices[start_index + 1].y = -position.y + h;
+        vertices[start_index + 2].y = -position.y + h;
+        vertices[start_index + 3].y = -position.y - h;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
@@ -174,35 +174,35 @@ namespace Ralvelia
 				float sine = Mathf.Sin(rotation);
 				float cosine = Mathf.Cos(rotation);
 
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - cosine * w - sine * h;
-        vertices[x + 1].x = position.x - cosine * w + sine * h;
-        vertices[x + 2].x = position.x + cosine * w + sine * h;
-        vertices[x + 3].x = position.x + cosine * w - sine * h;
+        vertices[start_index + 0].x = position.x - cosine * w - sine * h;
+        vertices[start_index + 1].x = position.x - cosine * w + sine * h;
+        vertices[start_index + 2].x = position.x + cosine * w + sine * h;
+        vertices[start_index + 3].x = position.x + cosine * w - sine * h;
 
-        vertices[x + 0].y = -position.y - cosine * h + sine * w;
-        vertices[x + 1].y = -position.y + cosine * h + sine * w;
-	      vertices[x + 2].y = -position.y + cosine * h - sine * w;
-	      vertices[x + 3].y = -position.y - cosine * h - sine * w;
+        vertices[start_index + 0].y = -position.y - cosine * h + sine * w;
+        vertices[start_index + 1].y = -position.y + cosine * h + sine * w;
+	      vertices[start_index + 2].y = -position.y + cosine * h - sine * w;
+	      vertices[start_index + 3].y = -position.y - cosine * h - sine * w;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
@@ -219,35 +219,35 @@ namespace Ralvelia
 				float sine = Mathf.Sin(rotation);
 				float cosine = Mathf.Cos(rotation);
 					
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - cosine * scale.x - sine * scale.y;
-        vertices[x + 1].x = position.x - cosine * scale.x + sine * scale.y;
-        vertices[x + 2].x = position.x + cosine * scale.x + sine * scale.y;
-        vertices[x + 3].x = position.x + cosine * scale.x - sine * scale.y;
+        vertices[start_index + 0].x = position.x - cosine * scale.x - sine * scale.y;
+        vertices[start_index + 1].x = position.x - cosine * scale.x + sine * scale.y;
+        vertices[start_index + 2].x = position.x + cosine * scale.x + sine * scale.y;
+        vertices[start_index + 3].x = position.x + cosine * scale.x - sine * scale.y;
 
-	      vertices[x + 0].y = -position.y - cosine * scale.y + sine * scale.x;
-	      vertices[x + 1].y = -position.y + cosine * scale.y + sine * scale.x;
-	      vertices[x + 2].y = -position.y + cosine * scale.y - sine * scale.x;
-	      vertices[x + 3].y = -position.y - cosine * scale.y - sine * scale.x;
+	      vertices[start_index + 0].y = -position.y - cosine * scale.y + sine * scale.x;
+	      vertices[start_index + 1].y = -position.y + cosine * scale.y + sine * scale.x;
+	      vertices[start_index + 2].y = -position.y + cosine * scale.y - sine * scale.x;
+	      vertices[start_index + 3].y = -position.y - cosine * scale.y - sine * scale.x;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
@@ -265,44 +265,44 @@ namespace Ralvelia
 				float sine = Mathf.Sin(rotation);
 				float cosine = Mathf.Cos(rotation);
 					
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - cosine * scale.x - sine * scale.y;
-        vertices[x + 1].x = position.x - cosine * scale.x + sine * scale.y;
-        vertices[x + 2].x = position.x + cosine * scale.x + sine * scale.y;
-        vertices[x + 3].x = position.x + cosine * scale.x - sine * scale.y;
+        vertices[start_index + 0].x = position.x - cosine * scale.x - sine * scale.y;
+        vertices[start_index + 1].x = position.x - cosine * scale.x + sine * scale.y;
+        vertices[start_index + 2].x = position.x + cosine * scale.x + sine * scale.y;
+        vertices[start_index + 3].x = position.x + cosine * scale.x - sine * scale.y;
 
-	      vertices[x + 0].y = -position.y - cosine * scale.y + sine * scale.x;
-	      vertices[x + 1].y = -position.y + cosine * scale.y + sine * scale.x;
-	      vertices[x + 2].y = -position.y + cosine * scale.y - sine * scale.x;
-	      vertices[x + 3].y = -position.y - cosine * scale.y - sine * scale.x;
+	      vertices[start_index + 0].y = -position.y - cosine * scale.y + sine * scale.x;
+	      vertices[start_index + 1].y = -position.y + cosine * scale.y + sine * scale.x;
+	      vertices[start_index + 2].y = -position.y + cosine * scale.y - sine * scale.x;
+	      vertices[start_index + 3].y = -position.y - cosine * scale.y - sine * scale.x;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
         // All four corners get c first, so the fade below only has to clear alpha on one edge.
-        colors[x + 0] = colors[x + 1] = colors[x + 2] = colors[x + 3] = c;
+        colors[start_index + 0] = colors[start_index + 1] = colors[start_index + 2] = colors[start_index + 3] = c;
 
         if (fade_left)
         {
-          colors[x + 0].a = 0;
-          colors[x + 1].a = 0;
+          colors[start_index + 0].a = 0;
+          colors[start_index + 1].a = 0;
         }
         else
         {
-          colors[x + 2].a = 0;
-          colors[x + 3].a = 0;
+          colors[start_index + 2].a = 0;
+          colors[start_index + 3].a = 0;
         }
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
@@ -319,35 +319,35 @@ namespace Ralvelia
 				float sine = Mathf.Sin(rotation);
 				float cosine = Mathf.Cos(rotation);
 					
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - cosine * scale.x - sine * scale.y;
-        vertices[x + 1].x = position.x - cosine * scale.x + sine * scale.y;
-        vertices[x + 2].x = position.x + cosine * scale.x + sine * scale.y;
-        vertices[x + 3].x = position.x + cosine * scale.x - sine * scale.y;
+        vertices[start_index + 0].x = position.x - cosine * scale.x - sine * scale.y;
+        vertices[start_index + 1].x = position.x - cosine * scale.x + sine * scale.y;
+        vertices[start_index + 2].x = position.x + cosine * scale.x + sine * scale.y;
+        vertices[start_index + 3].x = position.x + cosine * scale.x - sine * scale.y;
 
-	      vertices[x + 0].y = -position.y - cosine * scale.y + sine * scale.x;
-	      vertices[x + 1].y = -position.y + cosine * scale.y + sine * scale.x;
-	      vertices[x + 2].y = -position.y + cosine * scale.y - sine * scale.x;
-	      vertices[x + 3].y = -position.y - cosine * scale.y - sine * scale.x;
+	      vertices[start_index + 0].y = -position.y - cosine * scale.y + sine * scale.x;
+	      vertices[start_index + 1].y = -position.y + cosine * scale.y + sine * scale.x;
+	      vertices[start_index + 2].y = -position.y + cosine * scale.y - sine * scale.x;
+	      vertices[start_index + 3].y = -position.y - cosine * scale.y - sine * scale.x;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = depth + z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = depth + z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
@@ -357,35 +357,35 @@ namespace Ralvelia
     {
 			if (quadIndex < numTotalQuads)
 			{				
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - scale.x;
-        vertices[x + 1].x = position.x - scale.x;
-        vertices[x + 2].x = position.x + scale.x;
-        vertices[x + 3].x = position.x + scale.x;
+        vertices[start_index + 0].x = position.x - scale.x;
+        vertices[start_index + 1].x = position.x - scale.x;
+        vertices[start_index + 2].x = position.x + scale.x;
+        vertices[start_index + 3].x = position.x + scale.x;
 
-        vertices[x + 0].y = -position.y - scale.y;
-        vertices[x + 1].y = -position.y + scale.y;
-        vertices[x + 2].y = -position.y + scale.y;
-        vertices[x + 3].y = -position.y - scale.y;
+        vertices[start_index + 0].y = -position.y - scale.y;
+        vertices[start_index + 1].y = -position.y + scale.y;
+        vertices[start_index + 2].y = -position.y + scale.y;
+        vertices[start_index + 3].y = -position.y - scale.y;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
@@ -399,30 +399,30 @@ namespace Ralvelia
     {
 			if (quadIndex < numTotalQuads)
 			{				
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - scale.x;
-        vertices[x + 1].x = position.x - scale.x;
-        vertices[x + 2].x = position.x + scale.x;
-        vertices[x + 3].x = position.x + scale.x;
+        vertices[start_index + 0].x = position.x - scale.x;
+        vertices[start_index + 1].x = position.x - scale.x;
+        vertices[start_index + 2].x = position.x + scale.x;
+        vertices[start_index + 3].x = position.x + scale.x;
 
-        vertices[x + 0].y = -position.y - scale.y;
-        vertices[x + 1].y = -position.y + scale.y;
-        vertices[x + 2].y = -position.y + scale.y;
-        vertices[x + 3].y = -position.y - scale.y;
+        vertices[start_index + 0].y = -position.y - scale.y;
+        vertices[start_index + 1].y = -position.y + scale.y;
+        vertices[start_index + 2].y = -position.y + scale.y;
+        vertices[start_index + 3].y = -position.y - scale.y;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
         // v rises with output y, so corner 1 (top-left) gets v = 1 and the texture is upright.
-        UVs[x+0] = new Vector2(0f, 0f);
-        UVs[x+1] = new Vector2(0f, 1f);
-        UVs[x+2] = new Vector2(1f, 1f);
-        UVs[x+3] = new Vector2(1f, 0f);
+        UVs[start_index+0] = new Vector2(0f, 0f);
+        UVs[start_index+1] = new Vector2(0f, 1f);
+        UVs[start_index+2] = new Vector2(1f, 1f);
+        UVs[start_index+3] = new Vector2(1f, 0f);
 
 				quadIndex++;
 			}
@@ -438,29 +438,29 @@ namespace Ralvelia
 				float sine = Mathf.Sin(rotation);
 				float cosine = Mathf.Cos(rotation);
 					
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - cosine * scale.x - sine * scale.y;
-        vertices[x + 1].x = position.x - cosine * scale.x + sine * scale.y;
-        vertices[x + 2].x = position.x + cosine * scale.x + sine * scale.y;
-        vertices[x + 3].x = position.x + cosine * scale.x - sine * scale.y;
+        vertices[start_index + 0].x = position.x - cosine * scale.x - sine * scale.y;
+        vertices[start_index + 1].x = position.x - cosine * scale.x + sine * scale.y;
+        vertices[start_index + 2].x = position.x + cosine * scale.x + sine * scale.y;
+        vertices[start_index + 3].x = position.x + cosine * scale.x - sine * scale.y;
 
-	      vertices[x + 0].y = -position.y - cosine * scale.y + sine * scale.x;
-	      vertices[x + 1].y = -position.y + cosine * scale.y + sine * scale.x;
-	      vertices[x + 2].y = -position.y + cosine * scale.y - sine * scale.x;
-	      vertices[x + 3].y = -position.y - cosine * scale.y - sine * scale.x;
+	      vertices[start_index + 0].y = -position.y - cosine * scale.y + sine * scale.x;
+	      vertices[start_index + 1].y = -position.y + cosine * scale.y + sine * scale.x;
+	      vertices[start_index + 2].y = -position.y + cosine * scale.y - sine * scale.x;
+	      vertices[start_index + 3].y = -position.y - cosine * scale.y - sine * scale.x;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x+0] = new Vector2(0f, 0f);
-        UVs[x+1] = new Vector2(0f, 1f);
-        UVs[x+2] = new Vector2(1f, 1f);
-        UVs[x+3] = new Vector2(1f, 0f);
+        UVs[start_index+0] = new Vector2(0f, 0f);
+        UVs[start_index+1] = new Vector2(0f, 1f);
+        UVs[start_index+2] = new Vector2(1f, 1f);
+        UVs[start_index+3] = new Vector2(1f, 0f);
 
 				quadIndex++;
 			}
@@ -475,35 +475,35 @@ namespace Ralvelia
 			{				
         c.a = a;
 				
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - w;
-        vertices[x + 1].x = position.x - w;
-        vertices[x + 2].x = position.x + w;
-        vertices[x + 3].x = position.x + w;
+        vertices[start_index + 0].x = position.x - w;
+        vertices[start_index + 1].x = position.x - w;
+        vertices[start_index + 2].x = position.x + w;
+        vertices[start_index + 3].x = position.x + w;
 
-        vertices[x + 0].y = -position.y - h;
-        vertices[x + 1].y = -position.y + h;
-        vertices[x + 2].y = -position.y + h;
-        vertices[x + 3].y = -position.y - h;
+        vertices[start_index + 0].y = -position.y - h;
+        vertices[start_index + 1].y = -position.y + h;
+        vertices[start_index + 2].y = -position.y + h;
+        vertices[start_index + 3].y = -position.y - h;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
@@ -520,35 +520,35 @@ namespace Ralvelia
 				float cosine = Mathf.Cos(rotation);
         c.a = a;
 
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - cosine * w - sine * h;
-        vertices[x + 1].x = position.x - cosine * w + sine * h;
-        vertices[x + 2].x = position.x + cosine * w + sine * h;
-        vertices[x + 3].x = position.x + cosine * w - sine * h;
+        vertices[start_index + 0].x = position.x - cosine * w - sine * h;
+        vertices[start_index + 1].x = position.x - cosine * w + sine * h;
+        vertices[start_index + 2].x = position.x + cosine * w + sine * h;
+        vertices[start_index + 3].x = position.x + cosine * w - sine * h;
 
-        vertices[x + 0].y = -position.y - cosine * h + sine * w;
-        vertices[x + 1].y = -position.y + cosine * h + sine * w;
-	      vertices[x + 2].y = -position.y + cosine * h - sine * w;
-	      vertices[x + 3].y = -position.y - cosine * h - sine * w;
+        vertices[start_index + 0].y = -position.y - cosine * h + sine * w;
+        vertices[start_index + 1].y = -position.y + cosine * h + sine * w;
+	      vertices[start_index + 2].y = -position.y + cosine * h - sine * w;
+	      vertices[start_index + 3].y = -position.y - cosine * h - sine * w;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
@@ -566,37 +566,37 @@ namespace Ralvelia
 				float cosine = Mathf.Cos(rotation);
         c.a = a;
 
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - cosine * w - sine * h;
-        vertices[x + 1].x = position.x - cosine * w + sine * h;
-        vertices[x + 2].x = position.x + cosine * w + sine * h;
-        vertices[x + 3].x = position.x + cosine * w - sine * h;
+        vertices[start_index + 0].x = position.x - cosine * w - sine * h;
+        vertices[start_index + 1].x = position.x - cosine * w + sine * h;
+        vertices[start_index + 2].x = position.x + cosine * w + sine * h;
+        vertices[start_index + 3].x = position.x + cosine * w - sine * h;
 
-        vertices[x + 0].y = -position.y - cosine * h + sine * w;
-        vertices[x + 1].y = -position.y + cosine * h + sine * w;
-	      vertices[x + 2].y = -position.y + cosine * h - sine * w;
-	      vertices[x + 3].y = -position.y - cosine * h - sine * w;
+        vertices[start_index + 0].y = -position.y - cosine * h + sine * w;
+        vertices[start_index + 1].y = -position.y + cosine * h + sine * w;
+	      vertices[start_index + 2].y = -position.y + cosine * h - sine * w;
+	      vertices[start_index + 3].y = -position.y - cosine * h - sine * w;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
         // Here corners 0 and 3 take the top row (atlas_left_top.y), where the other methods give
         // that row to corners 1 and 2.
-        UVs[x + 0].y = atlas_left_top[tex_index].y;
-        UVs[x + 1].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 0].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 1].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 2].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 3].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 2].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 3].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
@@ -615,102 +615,102 @@ namespace Ralvelia
 			// in part.
 			if (quadIndex < numTotalQuads-2)
 			{
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - w;
-        vertices[x + 1].x = position.x - w;
-        vertices[x + 2].x = position.x;
-        vertices[x + 3].x = position.x;
+        vertices[start_index + 0].x = position.x - w;
+        vertices[start_index + 1].x = position.x - w;
+        vertices[start_index + 2].x = position.x;
+        vertices[start_index + 3].x = position.x;
 
-        vertices[x + 0].y = -position.y - h;
-        vertices[x + 1].y = -position.y + h;
-        vertices[x + 2].y = -position.y + h;
-        vertices[x + 3].y = -position.y - h;
+        vertices[start_index + 0].y = -position.y - h;
+        vertices[start_index + 1].y = -position.y + h;
+        vertices[start_index + 2].y = -position.y + h;
+        vertices[start_index + 3].y = -position.y - h;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
 
         // The left cap samples only the left half of the sprite. With left 0.25 and right 0.5, the
         // cut falls at 0.375.
-        UVs[x + 3].x = UVs[x + 2].x = (atlas_left_top[tex_index].x+atlas_right_bottom[tex_index].x)*0.5f;
+        UVs[start_index + 3].x = UVs[start_index + 2].x = (atlas_left_top[tex_index].x+atlas_right_bottom[tex_index].x)*0.5f;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 
-				x = quadIndex * 4;
+				start_index = quadIndex * 4;
 
-        vertices[x + 0].x = position.x;
-        vertices[x + 1].x = position.x;
-        vertices[x + 2].x = position.x + middle;
-        vertices[x + 3].x = position.x + middle;
+        vertices[start_index + 0].x = position.x;
+        vertices[start_index + 1].x = position.x;
+        vertices[start_index + 2].x = position.x + middle;
+        vertices[start_index + 3].x = position.x + middle;
 
-        vertices[x + 0].y = -position.y - h;
-        vertices[x + 1].y = -position.y + h;
-        vertices[x + 2].y = -position.y + h;
-        vertices[x + 3].y = -position.y - h;
+        vertices[start_index + 0].y = -position.y - h;
+        vertices[start_index + 1].y = -position.y + h;
+        vertices[start_index + 2].y = -position.y + h;
+        vertices[start_index + 3].y = -position.y - h;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
         // All four UVs share the sprite's centre column, so the middle piece repeats that one
         // column across its whole width and the caps keep their shape at any length.
-        UVs[x + 3].x = UVs[x + 2].x = UVs[x + 1].x = UVs[x].x = (atlas_left_top[tex_index].x + atlas_right_bottom[tex_index].x) * 0.5f;
+        UVs[start_index + 3].x = UVs[start_index + 2].x = UVs[start_index + 1].x = UVs[start_index].x = (atlas_left_top[tex_index].x + atlas_right_bottom[tex_index].x) * 0.5f;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 
-				x = quadIndex * 4;
+				start_index = quadIndex * 4;
 
-        vertices[x + 0].x = position.x + middle;
-        vertices[x + 1].x = position.x + middle;
-        vertices[x + 2].x = position.x + middle + w;
-        vertices[x + 3].x = position.x + middle + w;
+        vertices[start_index + 0].x = position.x + middle;
+        vertices[start_index + 1].x = position.x + middle;
+        vertices[start_index + 2].x = position.x + middle + w;
+        vertices[start_index + 3].x = position.x + middle + w;
 
-        vertices[x + 0].y = -position.y - h;
-        vertices[x + 1].y = -position.y + h;
-        vertices[x + 2].y = -position.y + h;
-        vertices[x + 3].y = -position.y - h;
+        vertices[start_index + 0].y = -position.y - h;
+        vertices[start_index + 1].y = -position.y + h;
+        vertices[start_index + 2].y = -position.y + h;
+        vertices[start_index + 3].y = -position.y - h;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
         // The right cap starts at the same centre column the other pieces used, so the joins line
         // up.
-        UVs[x].x = UVs[x + 1].x = (atlas_left_top[tex_index].x + atlas_right_bottom[tex_index].x) * 0.5f;
+        UVs[start_index].x = UVs[start_index + 1].x = (atlas_left_top[tex_index].x + atlas_right_bottom[tex_index].x) * 0.5f;
 
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
@@ -727,107 +727,107 @@ namespace Ralvelia
 			// written or none are.
 			if (quadIndex < numTotalQuads-2)
 			{
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - scale.x;
-        vertices[x + 1].x = position.x - scale.x;
-        vertices[x + 2].x = position.x + scale.x;
-        vertices[x + 3].x = position.x + scale.x;
+        vertices[start_index + 0].x = position.x - scale.x;
+        vertices[start_index + 1].x = position.x - scale.x;
+        vertices[start_index + 2].x = position.x + scale.x;
+        vertices[start_index + 3].x = position.x + scale.x;
 
-        vertices[x + 0].y = -position.y - scale.y;
-        vertices[x + 1].y = -position.y;
-        vertices[x + 2].y = -position.y;
-        vertices[x + 3].y = -position.y - scale.y;
+        vertices[start_index + 0].y = -position.y - scale.y;
+        vertices[start_index + 1].y = -position.y;
+        vertices[start_index + 2].y = -position.y;
+        vertices[start_index + 3].y = -position.y - scale.y;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
         // The bottom cap covers the lower half of the sprite, from its bottom edge up to the
         // centre row.
-        UVs[x + 2].y = (atlas_left_top[tex_index].y + atlas_right_bottom[tex_index].y) * 0.5f;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = (atlas_left_top[tex_index].y + atlas_right_bottom[tex_index].y) * 0.5f;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
         // This copies the centre row assigned two lines above, so those assignments must stay in
         // this order.
-        UVs[x + 1].y = UVs[x + 2].y;
+        UVs[start_index + 1].y = UVs[start_index + 2].y;
 
 				quadIndex++;
 
-				x = quadIndex * 4;
+				start_index = quadIndex * 4;
 
-        vertices[x + 0].x = position.x - scale.x;
-        vertices[x + 1].x = position.x - scale.x;
-        vertices[x + 2].x = position.x + scale.x;
-        vertices[x + 3].x = position.x + scale.x;
+        vertices[start_index + 0].x = position.x - scale.x;
+        vertices[start_index + 1].x = position.x - scale.x;
+        vertices[start_index + 2].x = position.x + scale.x;
+        vertices[start_index + 3].x = position.x + scale.x;
 
-        vertices[x + 0].y = -position.y;
-        vertices[x + 1].y = -position.y + height;
-        vertices[x + 2].y = -position.y + height;
-        vertices[x + 3].y = -position.y;
+        vertices[start_index + 0].y = -position.y;
+        vertices[start_index + 1].y = -position.y + height;
+        vertices[start_index + 2].y = -position.y + height;
+        vertices[start_index + 3].y = -position.y;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
         // Every UV in the middle piece is the centre row, which stretches one texel row over the
         // full height. The three copies below read this value, so it must be set first.
-        UVs[x + 2].y = (atlas_left_top[tex_index].y + atlas_right_bottom[tex_index].y) * 0.5f;
-        UVs[x + 3].y = UVs[x + 2].y;
+        UVs[start_index + 2].y = (atlas_left_top[tex_index].y + atlas_right_bottom[tex_index].y) * 0.5f;
+        UVs[start_index + 3].y = UVs[start_index + 2].y;
 
-        UVs[x].y = UVs[x + 2].y;
-        UVs[x + 1].y = UVs[x + 2].y;
+        UVs[start_index].y = UVs[start_index + 2].y;
+        UVs[start_index + 1].y = UVs[start_index + 2].y;
 
 				quadIndex++;
 
-				x = quadIndex * 4;
+				start_index = quadIndex * 4;
 
-        vertices[x + 0].x = position.x - scale.x;
-        vertices[x + 1].x = position.x - scale.x;
-        vertices[x + 2].x = position.x + scale.x;
-        vertices[x + 3].x = position.x + scale.x;
+        vertices[start_index + 0].x = position.x - scale.x;
+        vertices[start_index + 1].x = position.x - scale.x;
+        vertices[start_index + 2].x = position.x + scale.x;
+        vertices[start_index + 3].x = position.x + scale.x;
 
-        vertices[x + 0].y = -position.y + height;
-        vertices[x + 1].y = -position.y + height + scale.y;
-        vertices[x + 2].y = -position.y + height + scale.y;
-        vertices[x + 3].y = -position.y + height;
+        vertices[start_index + 0].y = -position.y + height;
+        vertices[start_index + 1].y = -position.y + height + scale.y;
+        vertices[start_index + 2].y = -position.y + height + scale.y;
+        vertices[start_index + 3].y = -position.y + height;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
         // The top cap covers the upper half of the sprite. Its bottom edge reuses this centre row
         // in the next lines.
-        UVs[x + 3].y = (atlas_left_top[tex_index].y + atlas_right_bottom[tex_index].y) * 0.5f;
+        UVs[start_index + 3].y = (atlas_left_top[tex_index].y + atlas_right_bottom[tex_index].y) * 0.5f;
 
-        UVs[x].y = UVs[x + 3].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index].y = UVs[start_index + 3].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
@@ -845,51 +845,51 @@ namespace Ralvelia
 				float sine = Mathf.Sin(rotation);
 				float cosine = Mathf.Cos(rotation);
 					
-				int x = quadIndex * 4;
+				int start_index = quadIndex * 4;
 				
-        vertices[x + 0].x = position.x - cosine * scale.x - sine * scale.y;
-        vertices[x + 1].x = position.x - cosine * scale.x + sine * scale.y;
-        vertices[x + 2].x = position.x + cosine * scale.x + sine * scale.y;
-        vertices[x + 3].x = position.x + cosine * scale.x - sine * scale.y;
+        vertices[start_index + 0].x = position.x - cosine * scale.x - sine * scale.y;
+        vertices[start_index + 1].x = position.x - cosine * scale.x + sine * scale.y;
+        vertices[start_index + 2].x = position.x + cosine * scale.x + sine * scale.y;
+        vertices[start_index + 3].x = position.x + cosine * scale.x - sine * scale.y;
 
-	      vertices[x + 0].y = -position.y - cosine * scale.y + sine * scale.x;
-	      vertices[x + 1].y = -position.y + cosine * scale.y + sine * scale.x;
-	      vertices[x + 2].y = -position.y + cosine * scale.y - sine * scale.x;
-	      vertices[x + 3].y = -position.y - cosine * scale.y - sine * scale.x;
+	      vertices[start_index + 0].y = -position.y - cosine * scale.y + sine * scale.x;
+	      vertices[start_index + 1].y = -position.y + cosine * scale.y + sine * scale.x;
+	      vertices[start_index + 2].y = -position.y + cosine * scale.y - sine * scale.x;
+	      vertices[start_index + 3].y = -position.y - cosine * scale.y - sine * scale.x;
 
-        vertices[x + 0].z = vertices[x + 1].z = vertices[x + 2].z = vertices[x + 3].z = z_offset;
+        vertices[start_index + 0].z = vertices[start_index + 1].z = vertices[start_index + 2].z = vertices[start_index + 3].z = z_offset;
 
-        colors[x + 0] = c;
-        colors[x + 1] = c;
-        colors[x + 2] = c;
-        colors[x + 3] = c;
+        colors[start_index + 0] = c;
+        colors[start_index + 1] = c;
+        colors[start_index + 2] = c;
+        colors[start_index + 3] = c;
 
         switch(dir)
         {
           case 0:
-            colors[x + 0].a = colors[x + 1].a = 0;
+            colors[start_index + 0].a = colors[start_index + 1].a = 0;
             break;
           case 1:
-            colors[x + 1].a = colors[x + 2].a = 0;
+            colors[start_index + 1].a = colors[start_index + 2].a = 0;
             break;
           case 2:
-            colors[x + 2].a = colors[x + 3].a = 0;
+            colors[start_index + 2].a = colors[start_index + 3].a = 0;
             break;
           case 3:
-            colors[x + 3].a = colors[x + 0].a = 0;
+            colors[start_index + 3].a = colors[start_index + 0].a = 0;
             break;
         }
 
-        UVs[x].x = atlas_left_top[tex_index].x;
-        UVs[x + 1].x = atlas_left_top[tex_index].x;
-        UVs[x + 2].x = atlas_right_bottom[tex_index].x;
-        UVs[x + 3].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 1].x = atlas_left_top[tex_index].x;
+        UVs[start_index + 2].x = atlas_right_bottom[tex_index].x;
+        UVs[start_index + 3].x = atlas_right_bottom[tex_index].x;
 
-        UVs[x + 2].y = atlas_left_top[tex_index].y;
-        UVs[x + 3].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 2].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 3].y = atlas_right_bottom[tex_index].y;
 
-        UVs[x + 0].y = atlas_right_bottom[tex_index].y;
-        UVs[x + 1].y = atlas_left_top[tex_index].y;
+        UVs[start_index + 0].y = atlas_right_bottom[tex_index].y;
+        UVs[start_index + 1].y = atlas_left_top[tex_index].y;
 
 				quadIndex++;
 			}
