@@ -79,10 +79,10 @@ namespace Ralvelia
 		public float lifetime;
 
 		/// <summary>
-		/// Bomb combo score: with num2 chained enemies and multiplier num, non-survival adds (500 +
-		/// num2*((num2+1)/2)*100)*num, where (num2+1)/2 is integer division. Example: num2=4, num=2
-		/// gives (500 + 4*2*100)*2 = 2600. Survival adds num2*500 silently and shows tex_index 1
-		/// instead of the multiplier.
+		/// Bomb combo score: with chain_size chained enemies and multiplier, non-survival adds (500 +
+		/// chain_size*((chain_size+1)/2)*100)*multiplier, where (chain_size+1)/2 is integer division.
+		/// Example: chain_size=4, multiplier=2 gives (500 + 4*2*100)*2 = 2600. Survival adds
+		/// chain_size*500 silently and shows tex_index 1 instead of the multiplier.
 		/// </summary>
 		public bool alternate;
 
@@ -259,12 +259,12 @@ namespace Ralvelia
 			alive = false;
 			size = 0f;
 			scale *= 0.5f;
-			bool flag = kill_count;
+			bool counts_as_kill = kill_count;
 			// In sub_state 3 every death counts as a kill for drops and bomb explosions, but
 			// enemies_killed still only rises when kill_count is true.
-			if (game.sub_state == 3 && !flag)
+			if (game.sub_state == 3 && !counts_as_kill)
 			{
-				flag = true;
+				counts_as_kill = true;
 			}
 			switch (type)
 			{
@@ -280,7 +280,7 @@ namespace Ralvelia
 				{
 					game.enemies_killed++;
 				}
-				if (flag)
+				if (counts_as_kill)
 				{
 					game.item_manager.CreateItem(position, ItemType.SPARK);
 				}
@@ -304,8 +304,8 @@ namespace Ralvelia
 					// collisions leave no swarm behind.
 					for (int k = 0; k < game.d_shell_spawns; k++)
 					{
-						Vector2 pos = game.RandomUnitVector() * UnityEngine.Random.Range(20f, 50f);
-						game.enemy_manager.CreateEnemy(position + pos, 0f, EnemyType.SWARM);
+						Vector2 offset = game.RandomUnitVector() * UnityEngine.Random.Range(20f, 50f);
+						game.enemy_manager.CreateEnemy(position + offset, 0f, EnemyType.SWARM);
 					}
 				}
 				game.particle_manager[3].CreateShardExplosion(position, 15, color, color2, 0.5f, 2.5f, 0.3f, 0.5f, -0.006f, -0.003f, 40f);
@@ -322,7 +322,7 @@ namespace Ralvelia
 				{
 					game.enemies_killed++;
 				}
-				if (flag)
+				if (counts_as_kill)
 				{
 					for (int j = 0; j < 2; j++)
 					{
@@ -340,42 +340,42 @@ namespace Ralvelia
 				// Only a counted kill, or any death while sub_state is 3, explodes for score;
 				// otherwise the bomb just fizzles with a background puff and still gets the common
 				// shards and sound below.
-				if (flag)
+				if (counts_as_kill)
 				{
 					if (kill_count)
 					{
 						game.enemies_killed++;
 					}
-					int num = bomb_multiplier;
+					int multiplier = bomb_multiplier;
 					// The return value is used as the chain size for super spark, combo, score and
 					// the combo meter, so every bomb reward below depends on it. bomb_multiplier
 					// is passed through and then scales the score.
-					int num2 = game.CreateExplosion(position, 400f, 700f, 4f, true, num);
-					if (num2 >= game.SuperComboSize())
+					int chain_size = game.CreateExplosion(position, 400f, 700f, 4f, true, multiplier);
+					if (chain_size >= game.SuperComboSize())
 					{
 						game.item_manager.CreateItem(position, ItemType.SUPERSPARK);
 					}
 					if (game.player_manager.player[0].alive)
 					{
-						game.AddCombo(num2);
+						game.AddCombo(chain_size);
 						if (game.survival)
 						{
-							game.AddScoreSilent(num2 * 500);
+							game.AddScoreSilent(chain_size * 500);
 						}
 						else
 						{
-							// Integer math throughout: (num2+1)/2 truncates, so num2=3 and num2=4
-							// both use a factor of 2 here.
-							game.AddScore((500 + num2 * ((num2 + 1) / 2) * 100) * num);
+							// Integer math throughout: (chain_size+1)/2 truncates, so chain_size=3 and
+							// chain_size=4 both use a factor of 2 here.
+							game.AddScore((500 + chain_size * ((chain_size + 1) / 2) * 100) * multiplier);
 						}
 						// The spawn accelerator bump is capped at 0.5, reached at a chain of 50 or
 						// more.
-						game.spawn_manager.IncreaseSpawnAccelerator(Mathf.Min(0.5f, (float)num2 * 0.01f));
-						if (num2 > 0 || num > 1)
+						game.spawn_manager.IncreaseSpawnAccelerator(Mathf.Min(0.5f, (float)chain_size * 0.01f));
+						if (chain_size > 0 || multiplier > 1)
 						{
-							int index = game.ui_manager[0].CreateUIElement(position, 4000, UIElementType.COMBO_METER, num2.ToString());
-							game.ui_manager[0].ui_element[index].total = num2;
-							game.ui_manager[0].ui_element[index].tex_index = ((!game.survival) ? num : 1);
+							int index = game.ui_manager[0].CreateUIElement(position, 4000, UIElementType.COMBO_METER, chain_size.ToString());
+							game.ui_manager[0].ui_element[index].total = chain_size;
+							game.ui_manager[0].ui_element[index].tex_index = ((!game.survival) ? multiplier : 1);
 							game.ui_manager[0].ui_element[index].PostInitialize();
 						}
 					}
@@ -559,12 +559,12 @@ namespace Ralvelia
 					}
 					else
 					{
-						float num = Mathf.Sqrt(target_dist_sq);
+						float dist = Mathf.Sqrt(target_dist_sq);
 						// Linear falloff: full strength inside range, down to 0 at range2.
 						// Example: range 600, range2 1000, distance 800 gives 0.5. A collision
 						// frame keeps the previous target_mod.
-						target_mod = (range2 - num) / (range2 - range);
-						target_dir /= num;
+						target_mod = (range2 - dist) / (range2 - range);
+						target_dir /= dist;
 					}
 				}
 				else
@@ -599,11 +599,11 @@ namespace Ralvelia
 				}
 				else
 				{
-					float num = Mathf.Sqrt(target_dist_sq);
+					float dist = Mathf.Sqrt(target_dist_sq);
 					// Like MoveTowardsPlayerCloseScale but with no outer cutoff: the factor never
 					// drops below min_mod, so far swarms still drift toward the player.
-					target_mod = Mathf.Max(min_mod, (range2 - num) / (range2 - range));
-					target_dir /= num;
+					target_mod = Mathf.Max(min_mod, (range2 - dist) / (range2 - range));
+					target_dir /= dist;
 				}
 			}
 			AddMotion(target_dir * strength * target_mod);
@@ -617,19 +617,19 @@ namespace Ralvelia
 		/// </summary>
 		public void WarpToNewLocation(float min_range_sq, float modifier)
 		{
-			Vector2 vector = game.ClosestPlayerPosition(position);
-			Vector2 vector2 = position * 0.95f + vector * 0.05f;
-			vector2 += game.RandomUnitVector() * (modifier * UnityEngine.Random.Range(100f, 300f));
-			if ((vector2 - position).sqrMagnitude < min_range_sq)
+			Vector2 player_pos = game.ClosestPlayerPosition(position);
+			Vector2 new_pos = position * 0.95f + player_pos * 0.05f;
+			new_pos += game.RandomUnitVector() * (modifier * UnityEngine.Random.Range(100f, 300f));
+			if ((new_pos - position).sqrMagnitude < min_range_sq)
 			{
-				position = vector + game.RandomUnitVector() * (modifier * UnityEngine.Random.Range(150f, 600f));
+				position = player_pos + game.RandomUnitVector() * (modifier * UnityEngine.Random.Range(150f, 600f));
 			}
 			else
 			{
-				position = vector2;
+				position = new_pos;
 			}
 			CollideWithBorders();
-			if ((position - vector).sqrMagnitude < min_range_sq)
+			if ((position - player_pos).sqrMagnitude < min_range_sq)
 			{
 				WarpToNewLocation(min_range_sq * 0.5f, modifier * 0.9f);
 			}
@@ -654,33 +654,32 @@ namespace Ralvelia
 		public void MoveCircular(float speed, float rot)
 		{
 			randomizer = (randomizer + rot * RGame.FRAMETIME_RATIO) % ((float)Math.PI * 2f);
-			Vector2 vector = game.AngleToVector(randomizer);
-			AddMotion(vector * speed);
+			AddMotion(game.AngleToVector(randomizer) * speed);
 		}
 
 		public void AvoidPlayerFiring(float strength, float range)
 		{
 			Player player = game.ClosestPlayer(position);
 			Vector2 v = player.position;
-			float num = (v - position).magnitude;
-			num = Mathf.Max(range, num);
-			v += num * game.AngleToVector(player.rotation);
+			float dist = (v - position).magnitude;
+			dist = Mathf.Max(range, dist);
+			v += dist * game.AngleToVector(player.rotation);
 			MoveAwayPosition(v, strength, range);
 		}
 
 		public void SmoothTurnTowardsRotation(float cap, float accel, float rot)
 		{
-			float num = game.AngleDiff(rot, rotation);
-			num *= accel;
-			if (num < 0f - cap)
+			float turn = game.AngleDiff(rot, rotation);
+			turn *= accel;
+			if (turn < 0f - cap)
 			{
-				num = 0f - cap;
+				turn = 0f - cap;
 			}
-			else if (num > cap)
+			else if (turn > cap)
 			{
-				num = cap;
+				turn = cap;
 			}
-			rotation = (rotation - num * RGame.FRAMETIME_RATIO) % ((float)Math.PI * 2f);
+			rotation = (rotation - turn * RGame.FRAMETIME_RATIO) % ((float)Math.PI * 2f);
 		}
 
 		public void SmoothTurnTowardsPlayer(float cap, float accel)
@@ -689,42 +688,42 @@ namespace Ralvelia
 			{
 				target_rot = game.VectorToAngle(game.ClosestPlayerPosition(position) - position) + (float)Math.PI;
 			}
-			float num = game.AngleDiff(target_rot, rotation);
-			num *= accel;
-			if (num < 0f - cap)
+			float turn = game.AngleDiff(target_rot, rotation);
+			turn *= accel;
+			if (turn < 0f - cap)
 			{
-				num = 0f - cap;
+				turn = 0f - cap;
 			}
-			else if (num > cap)
+			else if (turn > cap)
 			{
-				num = cap;
+				turn = cap;
 			}
-			rotation = (rotation - num * RGame.FRAMETIME_RATIO) % ((float)Math.PI * 2f);
+			rotation = (rotation - turn * RGame.FRAMETIME_RATIO) % ((float)Math.PI * 2f);
 		}
 
 		public void SmoothTurnTowardsDirection(float cap, float accel, Vector2 dir)
 		{
 			float rot = game.VectorToAngle(dir) + (float)Math.PI;
-			float num = game.AngleDiff(rot, rotation);
-			num *= accel;
-			if (num < 0f - cap)
+			float turn = game.AngleDiff(rot, rotation);
+			turn *= accel;
+			if (turn < 0f - cap)
 			{
-				num = 0f - cap;
+				turn = 0f - cap;
 			}
-			else if (num > cap)
+			else if (turn > cap)
 			{
-				num = cap;
+				turn = cap;
 			}
-			rotation = (rotation - num * RGame.FRAMETIME_RATIO) % ((float)Math.PI * 2f);
+			rotation = (rotation - turn * RGame.FRAMETIME_RATIO) % ((float)Math.PI * 2f);
 		}
 
 		public void MoveAwayPosition(Vector2 v, float strength, float range)
 		{
-			Vector2 vector = v - position;
-			if (vector.sqrMagnitude < range * range)
+			Vector2 to_pos = v - position;
+			if (to_pos.sqrMagnitude < range * range)
 			{
-				vector.Normalize();
-				AddMotion(vector * (0f - strength));
+				to_pos.Normalize();
+				AddMotion(to_pos * (0f - strength));
 			}
 		}
 
@@ -741,17 +740,17 @@ namespace Ralvelia
 			AddMotion(target_dir_normal * t_strength);
 			if (target_player != null)
 			{
-				float num = Mathf.Max(range, target_dist);
-				Vector2 v = target_player.position + num * game.AngleToVector(target_player.rotation);
+				float dist = Mathf.Max(range, target_dist);
+				Vector2 v = target_player.position + dist * game.AngleToVector(target_player.rotation);
 				MoveAwayPosition(v, a_strength, range);
 			}
 		}
 
 		public void MoveTowardsPlayer(float strength)
 		{
-			Vector2 vector = game.ClosestPlayerPosition(position) - position;
-			vector.Normalize();
-			AddMotion(vector * strength);
+			Vector2 to_player = game.ClosestPlayerPosition(position) - position;
+			to_player.Normalize();
+			AddMotion(to_player * strength);
 		}
 
 		public void MovePlayerRange(float close_s, float far_s, float close_range, float far_range)
@@ -822,11 +821,11 @@ namespace Ralvelia
 
 		public void MoveTowardsPlayerNear(float strength, float range)
 		{
-			Vector2 vector = game.ClosestPlayerPosition(position) - position;
-			if (vector.sqrMagnitude < range * range)
+			Vector2 to_player = game.ClosestPlayerPosition(position) - position;
+			if (to_player.sqrMagnitude < range * range)
 			{
-				vector.Normalize();
-				AddMotion(vector * strength);
+				to_player.Normalize();
+				AddMotion(to_player * strength);
 			}
 		}
 
@@ -854,12 +853,12 @@ namespace Ralvelia
 
 		public void MoveTowardsPos(float strength, Vector2 pos)
 		{
-			Vector2 vector = pos - position;
-			float magnitude = vector.magnitude;
-			if (magnitude > 0.01f)
+			Vector2 to_pos = pos - position;
+			float dist = to_pos.magnitude;
+			if (dist > 0.01f)
 			{
-				vector /= magnitude;
-				AddMotion(vector * strength);
+				to_pos /= dist;
+				AddMotion(to_pos * strength);
 			}
 		}
 
@@ -908,31 +907,31 @@ namespace Ralvelia
 			// enemy_num, which pushes both enemies in opposite directions.
 			for (int i = 0; i < 9; i++)
 			{
-				int num = cell + cell_offset[i];
-				int num2 = cells[num].num_objs;
-				for (int j = 0; j < num2; j++)
+				int near_cell = cell + cell_offset[i];
+				int obj_count = cells[near_cell].num_objs;
+				for (int j = 0; j < obj_count; j++)
 				{
-					if (cells[num].object_types[j] != EntityType.ENEMY)
+					if (cells[near_cell].object_types[j] != EntityType.ENEMY)
 					{
 						continue;
 					}
-					int num3 = cells[num].object_nums[j];
-					if (num3 <= enemy_num)
+					int other = cells[near_cell].object_nums[j];
+					if (other <= enemy_num)
 					{
 						continue;
 					}
-					Vector2 vector = enemy[num3].position - position;
-					float sqrMagnitude = vector.sqrMagnitude;
-					float num4 = (size + enemy[num3].size) * (size + enemy[num3].size);
-					if (sqrMagnitude < num4)
+					Vector2 offset = enemy[other].position - position;
+					float dist_sq = offset.sqrMagnitude;
+					float contact_sq = (size + enemy[other].size) * (size + enemy[other].size);
+					if (dist_sq < contact_sq)
 					{
 						// Push factor: 0.1 plus the overlap fraction of the squared contact
 						// distance, so it reaches about 1.1 at full overlap. Example: sizes 25+25
 						// give 2500; at distance 25 (625) this is 0.1 + 0.75 = 0.85.
-						float d = 0.1f + (num4 - sqrMagnitude) / num4;
-						vector.Normalize();
-						AddMotion(vector * ((0f - avoidance) * d));
-						enemy[num3].AddMotion(vector * (enemy[num3].avoidance * d));
+						float d = 0.1f + (contact_sq - dist_sq) / contact_sq;
+						offset.Normalize();
+						AddMotion(offset * ((0f - avoidance) * d));
+						enemy[other].AddMotion(offset * (enemy[other].avoidance * d));
 					}
 				}
 			}
