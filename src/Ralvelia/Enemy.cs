@@ -140,7 +140,7 @@ namespace Ralvelia
 			exp_modifier = 1f;
 			recover = 0f;
 			push = 1f;
-			pulse_offset = UnityEngine.Random.Range(0f, (float)Math.PI * 2f);
+			pulse_offset = UnityEngine.Random.Range(0f, RGame.DEGREES_360);
 			owner = -1;
 			dying = false;
 			boss = false;
@@ -164,7 +164,7 @@ namespace Ralvelia
 				color2 = game.C_blue4s;
 				hp = 30f;
 				exp_modifier = 1f;
-				rotation = UnityEngine.Random.Range(0f, (float)Math.PI * 2f);
+				rotation = UnityEngine.Random.Range(0f, RGame.DEGREES_360);
 				spawn_effects = false;
 				break;
 			case EnemyType.SHELL:
@@ -199,7 +199,7 @@ namespace Ralvelia
 				color2 = game.C_pink2;
 				hp = 30f;
 				exp_modifier = 1f;
-				randomizer = UnityEngine.Random.Range(0f, (float)Math.PI * 2f);
+				randomizer = UnityEngine.Random.Range(0f, RGame.DEGREES_360);
 				bomb_multiplier = 1;
 				detonate = 1f;
 				break;
@@ -219,8 +219,8 @@ namespace Ralvelia
 				color2 = game.C_aqua3s;
 				hp = 30f;
 				exp_modifier = 1f;
-				rotation = UnityEngine.Random.Range(0f, (float)Math.PI * 2f);
-				randomizer = UnityEngine.Random.Range(0f, (float)Math.PI * 2f);
+				rotation = UnityEngine.Random.Range(0f, RGame.DEGREES_360);
+				randomizer = UnityEngine.Random.Range(0f, RGame.DEGREES_360);
 				break;
 			}
 			lifetime = 30f;
@@ -379,7 +379,7 @@ namespace Ralvelia
 							game.ui_manager[0].ui_element[index].PostInitialize();
 						}
 					}
-					game.particle_manager[8].CreateBGExplosionRot(position, game.C_pink4, game.C_pink6, UnityEngine.Random.Range(0f, (float)Math.PI * 2f), 0f, 1.22f, 1.28f, 1.6f, 2f, 1.1f);
+					game.particle_manager[8].CreateBGExplosionRot(position, game.C_pink4, game.C_pink6, UnityEngine.Random.Range(0f, RGame.DEGREES_360), 0f, 1.22f, 1.28f, 1.6f, 2f, 1.1f);
 					game.particle_manager[3].CreateShardExplosion(position, 40, game.C_pink4, game.C_pink6, 1f, 2.5f, 0.3f, 0.4f, -0.005f, -0.003f, 335f);
 					game.particle_manager[3].CreateShardExplosion(position, 30, game.C_pink4, game.C_pink5, 0f, 1.5f, 0.35f, 0.45f, -0.006f, -0.003f, 305f);
 					game.particle_manager[1].CreateSimpleExplosionRot(position, 2, game.C_pink5, game.C_pink6, 0.7f, 0.8f, -0.002f, 1f, 1.5f, 0.9f, -0.01f, 0.01f);
@@ -648,12 +648,12 @@ namespace Ralvelia
 
 		public void AddRotation(float rot)
 		{
-			rotation = (rotation + rot * RGame.FRAMETIME_RATIO) % ((float)Math.PI * 2f);
+			rotation = (rotation + rot * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 		}
 
 		public void MoveCircular(float speed, float rot)
 		{
-			randomizer = (randomizer + rot * RGame.FRAMETIME_RATIO) % ((float)Math.PI * 2f);
+			randomizer = (randomizer + rot * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 			AddMotion(game.AngleToVector(randomizer) * speed);
 		}
 
@@ -679,14 +679,14 @@ namespace Ralvelia
 			{
 				turn = cap;
 			}
-			rotation = (rotation - turn * RGame.FRAMETIME_RATIO) % ((float)Math.PI * 2f);
+			rotation = (rotation - turn * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 		}
 
 		public void SmoothTurnTowardsPlayer(float cap, float accel)
 		{
 			if (enemy_num % 2 == game.frame_counter_2)
 			{
-				target_rot = game.VectorToAngle(game.ClosestPlayerPosition(position) - position) + (float)Math.PI;
+				target_rot = game.VectorToAngle(game.ClosestPlayerPosition(position) - position) + Mathf.PI;
 			}
 			float turn = game.AngleDiff(target_rot, rotation);
 			turn *= accel;
@@ -698,12 +698,12 @@ namespace Ralvelia
 			{
 				turn = cap;
 			}
-			rotation = (rotation - turn * RGame.FRAMETIME_RATIO) % ((float)Math.PI * 2f);
+			rotation = (rotation - turn * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 		}
 
 		public void SmoothTurnTowardsDirection(float cap, float accel, Vector2 dir)
 		{
-			float rot = game.VectorToAngle(dir) + (float)Math.PI;
+			float rot = game.VectorToAngle(dir) + Mathf.PI;
 			float turn = game.AngleDiff(rot, rotation);
 			turn *= accel;
 			if (turn < 0f - cap)
@@ -714,7 +714,7 @@ namespace Ralvelia
 			{
 				turn = cap;
 			}
-			rotation = (rotation - turn * RGame.FRAMETIME_RATIO) % ((float)Math.PI * 2f);
+			rotation = (rotation - turn * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 		}
 
 		public void MoveAwayPosition(Vector2 v, float strength, float range)
