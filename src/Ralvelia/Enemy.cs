@@ -370,7 +370,7 @@ namespace Ralvelia
 						}
 						// The spawn accelerator bump is capped at 0.5, reached at a chain of 50 or
 						// more.
-						game.spawn_manager.IncreaseSpawnAccelerator(Mathf.Min(0.5f, (float)chain_size * 0.01f));
+						game.spawn_manager.IncreaseSpawnAccelerator(Mathf.Min(0.5f, chain_size * 0.01f));
 						if (chain_size > 0 || multiplier > 1)
 						{
 							int index = game.ui_manager[0].CreateUIElement(position, 4000, UIElementType.COMBO_METER, chain_size.ToString());
