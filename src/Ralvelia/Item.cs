@@ -101,7 +101,7 @@ namespace Ralvelia
                     color4 = game.C_yellow6;
                     // The random phase is added to the lifetime, so supersparks spawned together
                     // expire at different times. The lifetime ranges from 60 up to about 66.3.
-                    pulse = Random.Range(0, Mathf.PI * 2);
+                    pulse = Random.Range(0, RGame.DEGREES_360);
                     timer = 60 + pulse;
                     game.audio.PlayCuePos(10, position);
                     break;
@@ -119,7 +119,7 @@ namespace Ralvelia
                     // The phase comes from the item number, so each spark's lifetime and launch
                     // speed vary without extra randomness. For example, item_num 7 gives pulse 7 %
                     // 6.283 = 0.717, timer 10.36 and launch speed 2.36.
-                    pulse = item_num % (Mathf.PI * 2);
+                    pulse = item_num % RGame.DEGREES_360;
                     timer = 10 + pulse * 0.5f;
                     AddMotionUpdate(game.RandomUnitVector() * (2 + pulse * 0.5f));
                     break;
@@ -172,7 +172,7 @@ namespace Ralvelia
             switch (type)
             {
                 case (ItemType.SUPERSPARK):
-                    pulse = (pulse + 0.02f*RGame.FRAMETIME_RATIO) % (Mathf.PI * 2);
+                    pulse = (pulse + 0.02f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
                     pulse_out = 0.5f + 0.5f * Mathf.Sin(pulse);
                     rotation = pulse;
 
@@ -208,7 +208,7 @@ namespace Ralvelia
                     }
                     break;
                 case (ItemType.SPARK):
-                    pulse = (pulse + 0.025f * RGame.FRAMETIME_RATIO) % (Mathf.PI*2);
+                    pulse = (pulse + 0.025f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
                     pulse_out = 0.5f + 0.5f * Mathf.Sin(pulse);
                     rotation = pulse;
                     
@@ -225,7 +225,7 @@ namespace Ralvelia
                     }
                     break;                
                 case (ItemType.BLACKHOLE):
-                    pulse = (pulse + 0.005f * RGame.FRAMETIME_RATIO) % (Mathf.PI * 2);
+                    pulse = (pulse + 0.005f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
                     // This uses the game-wide pulse rather than the item's own pulse.
                     pulse_out = 0.5f + 0.5f * Mathf.Sin(game.pulse);
                     rotation = pulse;
