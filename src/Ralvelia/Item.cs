@@ -167,7 +167,7 @@ namespace Ralvelia
             movement = direction * speed;
             UpdateMotionSimple();
 
-            Vector2 temp = Vector2.zero;
+            Vector2 streak_scale = Vector2.zero;
 
             switch (type)
             {
@@ -236,10 +236,10 @@ namespace Ralvelia
                     // zero during fade-out. 22500 is a squared kill radius of 150, and 250000 is a
                     // squared pull radius of 500.
                     PullEverything(alpha, 22500, 250000);
-                    temp.x = 0.018f;
-                    temp.y = 0.2f;
-                    game.particle_manager[4].CreateStreakWell(position, 1, 550, 4 * alpha, 6 * alpha, game.C_pink3, game.C_red3, -0.005f, -0.004f, temp, -0.9f, 0);
-                    game.particle_manager[4].CreateStreakWell(position, 1, 450, 5 * alpha, 7 * alpha, game.C_pink4, game.C_red4, -0.005f, -0.004f, temp, -1, 0);
+                    streak_scale.x = 0.018f;
+                    streak_scale.y = 0.2f;
+                    game.particle_manager[4].CreateStreakWell(position, 1, 550, 4 * alpha, 6 * alpha, game.C_pink3, game.C_red3, -0.005f, -0.004f, streak_scale, -0.9f, 0);
+                    game.particle_manager[4].CreateStreakWell(position, 1, 450, 5 * alpha, 7 * alpha, game.C_pink4, game.C_red4, -0.005f, -0.004f, streak_scale, -1, 0);
                     // Once fade_die is set, timer runs from 1 down to 0 and doubles as alpha. This
                     // happens after the pull, so the pull uses the alpha from before this frame's
                     // fade.
@@ -261,23 +261,23 @@ namespace Ralvelia
 
         public void PullEverything(float strength, float range_sq, float pull_range_sq)
         {
-            Vector2 temp;
-            float magg;
+            Vector2 offset;
+            float dist_sq;
             for (int i = 0; i < EnemyManager.MAX_ENEMIES; i++)
             {
                 if (game.enemy_manager.enemy[i].alive)
                 {
-                    temp = position - game.enemy_manager.enemy[i].position;
-                    magg = temp.sqrMagnitude;
+                    offset = position - game.enemy_manager.enemy[i].position;
+                    dist_sq = offset.sqrMagnitude;
                     
-                    if (magg<range_sq)
+                    if (dist_sq<range_sq)
                     {
                         game.enemy_manager.enemy[i].Destroy(false, true);
-                    } else if (magg < pull_range_sq)
+                    } else if (dist_sq < pull_range_sq)
                     {                        
-                        temp.Normalize();
+                        offset.Normalize();
                         // Dividing by enemy size makes larger enemies move less for the same pull.
-                        game.enemy_manager.enemy[i].AddMotion(temp * (4f*strength / game.enemy_manager.enemy[i].size));
+                        game.enemy_manager.enemy[i].AddMotion(offset * (4f*strength / game.enemy_manager.enemy[i].size));
                     }
                 }
             }
@@ -287,19 +287,19 @@ namespace Ralvelia
                 {
                     // The offset runs from the hole to the player, so a negative factor pulls the
                     // player inward.
-                    temp = game.player_manager.player[i].position - position;
-                    magg = temp.sqrMagnitude;
-                    if (magg < range_sq)
+                    offset = game.player_manager.player[i].position - position;
+                    dist_sq = offset.sqrMagnitude;
+                    if (dist_sq < range_sq)
                     {
                         
                         // Players are damaged inside the kill radius rather than being destroyed
                         // outright.
                         game.player_manager.player[i].ApplyDamage(position, direction, false);
                     }
-                    else if (magg < pull_range_sq)
+                    else if (dist_sq < pull_range_sq)
                     {
-                        temp.Normalize();
-                        game.player_manager.player[i].AddMotion(temp * -0.5f * strength);
+                        offset.Normalize();
+                        game.player_manager.player[i].AddMotion(offset * -0.5f * strength);
                     }
                 }
             }
@@ -307,19 +307,19 @@ namespace Ralvelia
 
         public void CollideWithPlayers()
         {
-            Vector2 temp = Vector2.zero;
-            float mag, distdist;            
+            Vector2 offset = Vector2.zero;
+            float dist_sq, player_reach;            
 
             for (int i = 0; i < PlayerManager.MAX_PLAYERS && alive; i++)
             {
                 if (game.player_manager.player[i].alive)
                 {
-                    temp = game.player_manager.player[i].position - position;
-                    mag = temp.sqrMagnitude;
+                    offset = game.player_manager.player[i].position - position;
+                    dist_sq = offset.sqrMagnitude;
                     // The pickup radius is the item size plus 1.5 times the player's size, and
                     // squares are compared to avoid a square root.
-                    distdist = game.player_manager.player[i].size*1.5f;
-                    if (mag < (size + distdist) * (size + distdist))
+                    player_reach = game.player_manager.player[i].size*1.5f;
+                    if (dist_sq < (size + player_reach) * (size + player_reach))
                     {
                         switch (type)
                         {
@@ -337,16 +337,16 @@ namespace Ralvelia
                                 game.achievements.AchieveAdd(3);
                                 break;
                         }
-                    } else if (mag < (size + distdist) * (size + distdist)*40) {
+                    } else if (dist_sq < (size + player_reach) * (size + player_reach)*40) {
 
                         switch (type)
                         {                            
                             case (ItemType.SPARK):
-                                temp.Normalize();
+                                offset.Normalize();
                                 // accel grows every frame a player stays in the zone, so the spark
                                 // homes in faster and faster.
                                 accel += 0.5f * RGame.FRAMETIME_RATIO;
-                                position += temp * (accel * RGame.FRAMETIME_RATIO);
+                                position += offset * (accel * RGame.FRAMETIME_RATIO);
                                 break;
                         }
 
