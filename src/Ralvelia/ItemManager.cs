@@ -81,9 +81,9 @@ namespace Ralvelia
 			// FindNextItem keeps it that way.
 			item[next_item].Create( pos, next_item, pt );
 			num_items = num_items + 1;
-			int retnit = next_item;
+			int slot = next_item;
 			FindNextItem();
-      return retnit;
+      return slot;
     }
 
 		//
