@@ -192,7 +192,7 @@ public class Player : EntityBase{
 		 damage_flash = false;
 	 }
 
-	 pulse = (pulse + 0.05f * RGame.FRAMETIME_RATIO) % (Mathf.PI*2f);
+	 pulse = (pulse + 0.05f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 	 pulse_out = 0.5f + Mathf.Sin(pulse) * 0.5f;
 
 	 ProcessInput();
@@ -218,7 +218,7 @@ public class Player : EntityBase{
 			 firing = false;
 			 //end fire visuals
 			 game.particle_manager[1].CreateSimpleExplosion(fire_pos, 1, color0, color2, 3f, 0.01f, 0.02f, 1.4f, 1.6f, 0.6f);
-			 game.particle_manager[9].CreateBGExplosionRot(fire_pos, color, color2, UnityEngine.Random.Range(0f,2f*Mathf.PI), 0f, 1.6f, 1.6f, 3.5f, 3.9f, 1.2f);
+			 game.particle_manager[9].CreateBGExplosionRot(fire_pos, color, color2, UnityEngine.Random.Range(0f,RGame.DEGREES_360), 0f, 1.6f, 1.6f, 3.5f, 3.9f, 1.2f);
 			 //end fire points
 			 fire_kills += game.CreateExplosion(fire_pos, 650f, 1400f, 2.5f, true, 1);
 			 game.AddCombo(fire_kills);
@@ -249,7 +249,7 @@ public class Player : EntityBase{
 			 else
 			 {
 				 float s = 0.2f + (1f - fire_meter)*1.35f;
-				 game.particle_manager[9].CreateBGExplosionRot(fire_pos, color0, color2, UnityEngine.Random.Range(0f,Mathf.PI*2f), 0f, s, s, 6f, 6.5f, 1.7f);
+				 game.particle_manager[9].CreateBGExplosionRot(fire_pos, color0, color2, UnityEngine.Random.Range(0f,RGame.DEGREES_360), 0f, s, s, 6f, 6.5f, 1.7f);
 			 }
 		 }
 	 }
@@ -465,7 +465,7 @@ public class Player : EntityBase{
 	 if(dif < -cap){dif = -cap;}
 	 else if(dif > cap){dif = cap;}
 	 // The C# remainder keeps the sign, so the result lies within ±2π.
-	 return (current_rot - dif*RGame.FRAMETIME_RATIO)%(Mathf.PI*2f);
+	 return (current_rot - dif*RGame.FRAMETIME_RATIO)%RGame.DEGREES_360;
 	}
 
 }}
