@@ -105,7 +105,7 @@ namespace Ralvelia
 			shake = Mathf.Max( 0f, shake - ( shake * SHAKE_DECAY + SHAKE_TAIL ) * RGame.FRAMETIME );
 			if ( shake > 0f )
 			{
-				float a = Random.Range( 0f, Mathf.PI * 2f );
+				float a = Random.Range( 0f, RGame.DEGREES_360 );
 				position += ( Vector2.right * Mathf.Cos(a) + Vector2.up * Mathf.Sin(a) ) * ( shake / scale );
 			}
 
