@@ -156,8 +156,8 @@ public class Player : EntityBase{
 	 if(game.frame_counter_2 == 0)
 	 {
 		 //push bg particles
-		 float dist = boosting ? UnityEngine.Random.Range(0.3f,0.33f) : UnityEngine.Random.Range(0.26f,0.29f);
-		 game.particle_manager[0].CreateSimpleExplosion(position, 1, game.C_red3, game.C_red4, dist, 0.0013f, 0.0016f, 0.4f, 0.5f, 0.4f + a);
+		 float bg_size = boosting ? UnityEngine.Random.Range(0.3f,0.33f) : UnityEngine.Random.Range(0.26f,0.29f);
+		 game.particle_manager[0].CreateSimpleExplosion(position, 1, game.C_red3, game.C_red4, bg_size, 0.0013f, 0.0016f, 0.4f, 0.5f, 0.4f + a);
 	 }
 	 else
 	 {
