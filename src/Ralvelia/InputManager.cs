@@ -250,23 +250,22 @@ namespace Ralvelia
       //
       if ( Input.GetKey( kc_kb_right1 ) || Input.GetKey( kc_kb_right2) )
       {
-        // The right keys increase count_move_left and the left keys increase count_move_right.
-        count_move_left += 1;
+        count_move_right += 1;
       }
       else
       {
-        count_move_left = 0;
+        count_move_right = 0;
       }
       //
       // left button
       //
       if ( Input.GetKey( kc_kb_left1 ) || Input.GetKey( kc_kb_left2) )
       {
-        count_move_right += 1;
+        count_move_left += 1;
       }
       else
       {
-        count_move_right = 0;
+        count_move_left = 0;
       }
       //
       // back

@@ -379,8 +379,8 @@ public class Player : EntityBase{
 	 // Key directions are negated to match the thrust applied at rotation + PI below.
 	 if(game.input.count_move_up > 0) {dir -= Vector2.up; game.using_mouse = false;}
 	 if(game.input.count_move_down > 0) {dir += Vector2.up; game.using_mouse = false;}
-	 if(game.input.count_move_left > 0) {dir += Vector2.right; game.using_mouse = false;}
-	 if(game.input.count_move_right > 0) {dir -= Vector2.right; game.using_mouse = false;}
+	 if(game.input.count_move_right > 0) {dir += Vector2.right; game.using_mouse = false;}
+	 if(game.input.count_move_left > 0) {dir -= Vector2.right; game.using_mouse = false;}
 
 	 //mouse
 	 if(game.using_mouse || game.input.count_mouse_turbo > 0)
