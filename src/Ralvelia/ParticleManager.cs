@@ -118,7 +118,7 @@ namespace Ralvelia
 				dir = Vector2.up * -1f;
 		
 				speed = UnityEngine.Random.Range(spd_min, spd_max);
-				particle[next_particle].Create(pos, dir, speed, UnityEngine.Random.Range(dcy, dcy*1.5f), 0.0001f, UnityEngine.Random.Range(0f, Mathf.PI* 2f),
+				particle[next_particle].Create(pos, dir, speed, UnityEngine.Random.Range(dcy, dcy*1.5f), 0.0001f, UnityEngine.Random.Range(0f, RGame.DEGREES_360),
 										0.002f, 
 										Vector2.one * UnityEngine.Random.Range(sz_min, sz_max),
 										Vector2.one * grw, 
@@ -572,7 +572,7 @@ namespace Ralvelia
 		{
 			for(int i = 0; i < cnt; i++)
 			{
-				particle[next_particle].Create(pos, Vector2.zero, 0f, UnityEngine.Random.Range(dcy1, dcy2), 0f, UnityEngine.Random.Range(0f, Mathf.PI*2f), 0f, 
+				particle[next_particle].Create(pos, Vector2.zero, 0f, UnityEngine.Random.Range(dcy1, dcy2), 0f, UnityEngine.Random.Range(0f, RGame.DEGREES_360), 0f, 
 										Vector2.one * sz,
 										Vector2.one*UnityEngine.Random.Range(grw1, grw2), Color.Lerp(clr1, clr2, UnityEngine.Random.Range(0f, 1f)), alpha);
 				
@@ -584,7 +584,7 @@ namespace Ralvelia
 		{
 			for(int i = 0; i < cnt; i++)
 			{
-				particle[next_particle].Create(pos, Vector2.zero, 0f, UnityEngine.Random.Range(dcy1, dcy2), 0f, UnityEngine.Random.Range(0f, Mathf.PI*2f), UnityEngine.Random.Range(rot1, rot2), 
+				particle[next_particle].Create(pos, Vector2.zero, 0f, UnityEngine.Random.Range(dcy1, dcy2), 0f, UnityEngine.Random.Range(0f, RGame.DEGREES_360), UnityEngine.Random.Range(rot1, rot2), 
 										Vector2.one * UnityEngine.Random.Range(sz1, sz2),
 										Vector2.one*grw, Color.Lerp(clr1, clr2, UnityEngine.Random.Range(0f, 1f)), alpha);
 				
@@ -603,7 +603,7 @@ namespace Ralvelia
 				speed = UnityEngine.Random.Range(spd1, spd2);
 				// Each particle gets a random start angle and a small random spin of up to ±0.03
 				// either way.
-				particle[next_particle].Create(pos, dir, speed, UnityEngine.Random.Range(dcy1, dcy2), 0f, UnityEngine.Random.Range(0f, Mathf.PI*2f), UnityEngine.Random.Range(-0.03f, 0.03f), 
+				particle[next_particle].Create(pos, dir, speed, UnityEngine.Random.Range(dcy1, dcy2), 0f, UnityEngine.Random.Range(0f, RGame.DEGREES_360), UnityEngine.Random.Range(-0.03f, 0.03f), 
 										Vector2.one * UnityEngine.Random.Range(sz1, sz2),
 										Vector2.one*UnityEngine.Random.Range(grw1, grw2), Color.Lerp(clr1, clr2, UnityEngine.Random.Range(0f, 1f)), alpha);
 				
@@ -653,7 +653,7 @@ namespace Ralvelia
 				dir = game.RandomUnitVector();
 				offset = dir * dist;
 				speed = UnityEngine.Random.Range(spd1, spd2);
-				particle[next_particle].Create(pos + offset, dir, speed, UnityEngine.Random.Range(dcy1, dcy2), 0f, UnityEngine.Random.Range(0f, Mathf.PI*2f), UnityEngine.Random.Range(-0.03f, 0.03f), 
+				particle[next_particle].Create(pos + offset, dir, speed, UnityEngine.Random.Range(dcy1, dcy2), 0f, UnityEngine.Random.Range(0f, RGame.DEGREES_360), UnityEngine.Random.Range(-0.03f, 0.03f), 
 										Vector2.one * UnityEngine.Random.Range(sz1, sz2),
 										Vector2.one*UnityEngine.Random.Range(grw1, grw2), Color.Lerp(clr1, clr2, UnityEngine.Random.Range(0f, 1f)), alpha);
 				
@@ -687,7 +687,7 @@ namespace Ralvelia
 			{
 				dir = game.RandomUnitVector();
 				offset = dir * dist;
-				rot = UnityEngine.Random.Range(0f, Mathf.PI*2f);
+				rot = UnityEngine.Random.Range(0f, RGame.DEGREES_360);
 				speed = UnityEngine.Random.Range(spd1, spd2);
 				// Spin is proportional to speed, so faster shards spin faster.
 				particle[next_particle].Create(pos + offset, dir, speed, 0f, 0.007f, rot, speed*0.01f, 
@@ -708,7 +708,7 @@ namespace Ralvelia
 			{
 				// The travel angle and the sprite angle are the same value, so each streak lines
 				// up with its motion.
-				rot = UnityEngine.Random.Range(0f, Mathf.PI*2f);
+				rot = UnityEngine.Random.Range(0f, RGame.DEGREES_360);
 				dir = game.AngleToVector(rot);
 				offset = dir * dist;
 				speed = UnityEngine.Random.Range(spd1, spd2);
