@@ -88,7 +88,7 @@ public struct ParticleStruct{
 	 if(rot_speed != 0f)
 	 {
 		 // Rotation is kept within one turn.
-		 rotation = (rotation + rot_speed*RGame.FRAMETIME_RATIO)%(Mathf.PI*2f);
+		 rotation = (rotation + rot_speed*RGame.FRAMETIME_RATIO)%RGame.DEGREES_360;
 	 }
 	 //dying
 	 if(scale.x < 0f || scale.y < 0f)
