@@ -603,17 +603,17 @@ public class SpawnManager
 	}
 	public void SpawnShell() {
 		Vector2 spot = game.RandomArenaPosition (game.arena_corner, 400);
-		game.enemy_manager.CreateEnemy (spot, Random.Range(0,2*Mathf.PI), EnemyType.SHELL);
+		game.enemy_manager.CreateEnemy (spot, Random.Range(0,RGame.DEGREES_360), EnemyType.SHELL);
 	}
 	public void SpawnBomb() {
 		// Bombs lean more toward the centre (0.4) than hunters (0.15), using the same
 		// center-biased helper.
 		Vector2 spot = game.RandomArenaPositionCenterBiased (game.arena_corner, 350, 0.4f);
-		game.enemy_manager.CreateEnemy (spot, Random.Range(0,2*Mathf.PI), EnemyType.BOMB);
+		game.enemy_manager.CreateEnemy (spot, Random.Range(0,RGame.DEGREES_360), EnemyType.BOMB);
 	}
 	public void SpawnHunter() {
 		Vector2 spot = game.RandomArenaPositionCenterBiased (game.arena_corner, 400, 0.15f);
-		game.enemy_manager.CreateEnemy (spot, Random.Range(0,2*Mathf.PI), EnemyType.HUNTER);
+		game.enemy_manager.CreateEnemy (spot, Random.Range(0,RGame.DEGREES_360), EnemyType.HUNTER);
 	}
 
 	/// <summary>
