@@ -918,7 +918,7 @@ public class SpawnManager
 	/// offsets from ARENA_CENTER.
 	/// </summary>
 	public void PlayerStart(float x, float y, int r) {
-		game.player_manager.CreatePlayers (RGame.ARENA_CENTER + Vector2.right * x + Vector2.up * y, 45f * (float)r * Mathf.Deg2Rad);
+		game.player_manager.CreatePlayers (RGame.ARENA_CENTER + Vector2.right * x + Vector2.up * y, 45f * r * Mathf.Deg2Rad);
 	}
 	
 	public void AddItem(float x, float y, ItemType it, bool extra) {
@@ -930,7 +930,7 @@ public class SpawnManager
 	/// steps for r.
 	/// </summary>
 	public void AddEnemy(float x, float y, int r, EnemyType et) {
-		game.enemy_manager.CreateEnemy (RGame.ARENA_CENTER + Vector2.right * x + Vector2.up * y, 45f * (float)r * Mathf.Deg2Rad, et);
+		game.enemy_manager.CreateEnemy (RGame.ARENA_CENTER + Vector2.right * x + Vector2.up * y, 45f * r * Mathf.Deg2Rad, et);
 	}
 
 
