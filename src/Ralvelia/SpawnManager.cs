@@ -535,7 +535,7 @@ public class SpawnManager
 	/// places nothing.
 	/// </summary>
 	public void Update () {
-		if (game.sub_state == 3) {
+		if (game.sub_state == (int)GameSubState.GAMEPLAY) {
 			// The accelerator speeds up every timer below; it decays by 0.25 per second toward its
 			// floor of 1.
 			// IncreaseSpawnAccelerator lets it rise to at most 3.
