@@ -133,9 +133,9 @@ public class UnityAudioLayer : MonoBehaviour {
 	// INIT--sets default music volume levels and track
 	public void InitMusic() {
 		// Attach AudioSources to this GameObject
-		music_source = (AudioSource)gameObject.AddComponent<AudioSource>();
+		music_source = gameObject.AddComponent<AudioSource>();
 		music_source.priority = 0;
-		music_filter = (AudioLowPassFilter)gameObject.AddComponent<AudioLowPassFilter>();
+		music_filter = gameObject.AddComponent<AudioLowPassFilter>();
 		
 		// Starts on the menu track so the first PlayMusic(1) is skipped as unchanged; call
 		// PlayCurrentTrack to start it.
