@@ -223,16 +223,14 @@ public class UnityAudioLayer : MonoBehaviour {
 	}
 	
 	public void FastForwardMusic(float amount) {
-		float t = music_source.time;
-		music_source.time = t + amount;
+		music_source.time += amount;
 		// Seeking drops volume to 45%; CustomPitch raises it back by 0.05 per call.
 		ff_soften = 0.45f;
 		AdjustMusicVolume(ff_soften);
 	}
 	
 	public void RewindMusic(float amount) {
-		float t = music_source.time;
-		music_source.time = t - amount;
+		music_source.time -= amount;
 		ff_soften = 0.45f;
 		AdjustMusicVolume(ff_soften);
 	}
