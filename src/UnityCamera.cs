@@ -26,7 +26,7 @@ public class UnityCamera : MonoBehaviour {
 		the_camera = GetComponent<Camera>();
 		// FOV grows as the fourth root of the aspect shrink: at 4:3 it is 60 * (1.778/1.333)^0.25,
 		// about 64.5.
-		default_fov = 60 * Mathf.Sqrt(Mathf.Sqrt ((float)DEFAULT_RATIO / ratio));
+		default_fov = 60 * Mathf.Sqrt(Mathf.Sqrt (DEFAULT_RATIO / ratio));
 		camera.fov = default_fov;
 		overlay_camera = GameObject.Find("Overlay Camera").GetComponent<Camera>();
 		// The ortho size is scaled against 16:9, so at 16:9 it is 370 and narrower screens show
