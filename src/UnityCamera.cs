@@ -49,8 +49,7 @@ public class UnityCamera : MonoBehaviour {
 		cam_rotation = Quaternion.LookRotation(v);
 		camera.transform.position = cam_position;
 		camera.transform.rotation = cam_rotation;
-		float new_fov = default_fov;
-		camera.fov = new_fov;
+		camera.fov = default_fov;
 		
 	}
 }
