@@ -45,8 +45,8 @@ public class UnityCamera : MonoBehaviour {
 		cam_focus.z = 0;
 		// Zoom 2 halves the distance to -300; a zoom of 0 gives an infinite z.
 		cam_position.z = CAM_CENTER_Z * (1 / zoom);
-		Vector3 v = cam_focus - cam_position;
-		cam_rotation = Quaternion.LookRotation(v);
+		Vector3 view_dir = cam_focus - cam_position;
+		cam_rotation = Quaternion.LookRotation(view_dir);
 		camera.transform.position = cam_position;
 		camera.transform.rotation = cam_rotation;
 		camera.fov = default_fov;
