@@ -63,7 +63,7 @@ public class UnityLoadingScreen : MonoBehaviour {
 					best = i;
 				}
 				else {
-					float ratio = (float)Screen.resolutions[i].width / (float)Screen.resolutions[i].height;
+					float ratio = (float)Screen.resolutions[i].width / Screen.resolutions[i].height;
 					if(ratio < 1.8f && ratio > ratio_fallback) {
 						ratio_fallback = ratio;
 						best_fallback = i;
