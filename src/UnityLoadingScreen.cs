@@ -116,7 +116,7 @@ public class UnityLoadingScreen : MonoBehaviour {
         }
         else {
 
-            GUI.DrawTexture(new Rect(0,0,400,331), bg_texture);
+            GUI.DrawTexture(new Rect(0,0,LAUNCHER_W,LAUNCHER_H), bg_texture);
             int y = 84;
             
             
