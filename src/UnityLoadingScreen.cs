@@ -124,32 +124,32 @@ public class UnityLoadingScreen : MonoBehaviour {
             
             y += GUI_GAP;
             // Custom sizes are windowed only, so choosing custom clears fullscreen.
-            if(GUI.Toggle(new Rect(28, y, 82 * 2, 28), custom, "CUSTOM")) {
+            if(GUI.Toggle(new Rect(GUI_LEFT_BUTTON, y, GUI_BUTTON_WIDTH * 2, GUI_BUTTON_HEIGHT), custom, "CUSTOM")) {
                 custom = true;
                 fullscreen = false;
             }
             
-            if(GUI.Toggle(new Rect(208, y, 82 * 2, 28), !custom, "STANDARD ")) {
+            if(GUI.Toggle(new Rect(208, y, GUI_BUTTON_WIDTH * 2, GUI_BUTTON_HEIGHT), !custom, "STANDARD ")) {
                 custom = false;
             }
             
             y+= 38;
             
             if(custom) {
-                GUI.Box (new Rect(118, y, 82*2, 28), custom_w[custom_index].ToString() + "x" + custom_h[custom_index].ToString() + " ");
-                if(GUI.Button(new Rect(290, y ,82, 28), ">>")) {
+                GUI.Box (new Rect(118, y, GUI_BUTTON_WIDTH*2, GUI_BUTTON_HEIGHT), custom_w[custom_index].ToString() + "x" + custom_h[custom_index].ToString() + " ");
+                if(GUI.Button(new Rect(290, y ,GUI_BUTTON_WIDTH, GUI_BUTTON_HEIGHT), ">>")) {
                     custom_index = (custom_index + 1) % (CUSTOM_MAX + 1);
                 }
                 
-                if(GUI.Button(new Rect(28, y ,82, 28), "<<")) {
+                if(GUI.Button(new Rect(GUI_LEFT_BUTTON, y ,GUI_BUTTON_WIDTH, GUI_BUTTON_HEIGHT), "<<")) {
                     // Adding CUSTOM_MAX and taking the modulus steps back one and wraps without
                     // going negative.
                     custom_index = (custom_index + CUSTOM_MAX) % (CUSTOM_MAX+1);
                 }
             }
             else {
-                GUI.Box (new Rect(118, y, 82*2, 28), Screen.resolutions[res_index].width.ToString() + "x" + Screen.resolutions[res_index].height.ToString() );
-                if(GUI.Button(new Rect(290, y ,82, 28), ">>")) {
+                GUI.Box (new Rect(118, y, GUI_BUTTON_WIDTH*2, GUI_BUTTON_HEIGHT), Screen.resolutions[res_index].width.ToString() + "x" + Screen.resolutions[res_index].height.ToString() );
+                if(GUI.Button(new Rect(290, y ,GUI_BUTTON_WIDTH, GUI_BUTTON_HEIGHT), ">>")) {
                     res_index = (res_index + 1) % Screen.resolutions.Length;
                     // Skips entries whose size matches the previous one, such as refresh-rate
                     // duplicates. Index 0 is never skipped, which keeps the loop finite.
@@ -158,7 +158,7 @@ public class UnityLoadingScreen : MonoBehaviour {
                     }
                 }
                 
-                if(GUI.Button(new Rect(28, y ,82, 28), "<<")) {
+                if(GUI.Button(new Rect(GUI_LEFT_BUTTON, y ,GUI_BUTTON_WIDTH, GUI_BUTTON_HEIGHT), "<<")) {
                     res_index = (res_index + (Screen.resolutions.Length - 1)) % Screen.resolutions.Length;
                     // The same duplicate skip going backwards; the last index stops the loop.
                     while(res_index < (Screen.resolutions.Length-1) && (Screen.resolutions[res_index].height == Screen.resolutions[res_index+1].height && Screen.resolutions[res_index].width == Screen.resolutions[res_index+1].width)) {
@@ -171,27 +171,27 @@ public class UnityLoadingScreen : MonoBehaviour {
             
             y += 38;
             
-            if(GUI.Toggle(new Rect(28, y, 82 * 2, 28), !fullscreen, "WINDOWED ")) {
+            if(GUI.Toggle(new Rect(GUI_LEFT_BUTTON, y, GUI_BUTTON_WIDTH * 2, GUI_BUTTON_HEIGHT), !fullscreen, "WINDOWED ")) {
                 fullscreen = false;
             }
             if(custom) {
-                GUI.Box(new Rect(208, y, 82 * 2, 28), "NOT IN CUSTOM ");
+                GUI.Box(new Rect(208, y, GUI_BUTTON_WIDTH * 2, GUI_BUTTON_HEIGHT), "NOT IN CUSTOM ");
             }
-            else if(GUI.Toggle(new Rect(208, y, 82 * 2, 28), fullscreen, "FULL SCREEN ")) {
+            else if(GUI.Toggle(new Rect(208, y, GUI_BUTTON_WIDTH * 2, GUI_BUTTON_HEIGHT), fullscreen, "FULL SCREEN ")) {
                 fullscreen = true;
             }
             
             y += 48;
-            if(GUI.Toggle(new Rect(28, y, 82 * 2, 28), !bloom, "BLOOM OFF")) {
+            if(GUI.Toggle(new Rect(GUI_LEFT_BUTTON, y, GUI_BUTTON_WIDTH * 2, GUI_BUTTON_HEIGHT), !bloom, "BLOOM OFF")) {
                 bloom = false;
             }
-            if(GUI.Toggle(new Rect(208, y, 82 * 2, 28), bloom, "BLOOM ON ")) {
+            if(GUI.Toggle(new Rect(208, y, GUI_BUTTON_WIDTH * 2, GUI_BUTTON_HEIGHT), bloom, "BLOOM ON ")) {
                 bloom = true;
             }
             
             y += 68;
             
-            if(GUI.Button(new Rect(28, y, 344, 28), "START GAME   ")) {
+            if(GUI.Button(new Rect(GUI_LEFT_BUTTON, y, 344, GUI_BUTTON_HEIGHT), "START GAME   ")) {
                 if(custom) {
                     res_w = custom_w[custom_index];
                     res_h = custom_h[custom_index];
