@@ -28,7 +28,7 @@ public class UnityManager : MonoBehaviour {
 	
 	void StartGame () {
 		// Read before the camera initialises, because it drives the FOV and overlay size.
-		ratio = (float)Screen.width/(float)Screen.height;
+		ratio = (float)Screen.width/Screen.height;
 		
 		Playtomic.Initialise(0, "YOUR_PLAYTOMIC_GUID", "YOUR_PLAYTOMIC_API_KEY");
 		Playtomic.Log.View();
@@ -131,7 +131,7 @@ public class UnityManager : MonoBehaviour {
 				game.sb_last_page = page;
 			}
 			else {
-				game.sb_last_page = ((int)response.NumItems-1) / 10;
+				game.sb_last_page = (response.NumItems-1) / 10;
 			}
 			
 			game.scoreboard_change_fade = 1.0f;
