@@ -140,10 +140,10 @@ public class UnityManager : MonoBehaviour {
 					game.sb_scores[i] = response.Scores[i].Points;
 					game.sb_names[i] = response.Scores[i].Name;
 					if(response.Scores[i].CustomData.ContainsKey("XTRA")) {
-						float temp;
-						// A CustomData value that does not parse leaves temp at 0.
-						float.TryParse(response.Scores[i].CustomData["XTRA"], out temp);
-						game.sb_extras[i] = (int)temp;
+						float extra;
+						// A CustomData value that does not parse leaves extra at 0.
+						float.TryParse(response.Scores[i].CustomData["XTRA"], out extra);
+						game.sb_extras[i] = (int)extra;
 					}
 					else {
 						game.sb_extras[i] = 0;
