@@ -72,12 +72,12 @@ public class UnityRenderLayer: MonoBehaviour {
 
 		for (int i = 0; i < X_STEPS; i++) {
 			// With the defaults, sizes run from 256 to 256 + 39*64 = 2752 quads.
-			int realIndex = X_QUADS_MIN + (i*X_QUADS_STEP);
-			XnumQuads[i] = realIndex;
-			Xvertices[i] = new Vector3[realIndex*4];
-			XUVs[i] = new Vector2[realIndex*4];
-			Xcolors[i] = new Color[realIndex*4];
-			XtriIndices[i] = new int[realIndex*6];
+			int numQuads = X_QUADS_MIN + (i*X_QUADS_STEP);
+			XnumQuads[i] = numQuads;
+			Xvertices[i] = new Vector3[numQuads*4];
+			XUVs[i] = new Vector2[numQuads*4];
+			Xcolors[i] = new Color[numQuads*4];
+			XtriIndices[i] = new int[numQuads*6];
 		}
 
 		for (int j = 0; j < X_STEPS; j++) {
