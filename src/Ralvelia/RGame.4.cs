@@ -90,11 +90,11 @@ namespace Ralvelia
             // cursor over an item does not override keyboard or pad navigation.
             if(mouse_moved && mouse_menu_selection != -1)
             {
-                int old = menu_selection;
+                int old_selection = menu_selection;
                 menu_selection = mouse_menu_selection;
                 // Plays the move cue and reports true only when the highlighted item actually
                 // changed.
-                if(old != menu_selection)
+                if(old_selection != menu_selection)
                 {
                     audio.PlayCue(18);
                     return true;
