@@ -783,7 +783,7 @@ namespace Ralvelia
                                         // Sets a starting challenge index for survival mode. The
                                         // survival screen lifts anything below CHALLENGES into its
                                         // own range on entry.
-                                        challenge = 5;
+                                        challenge = CHALLENGES;
 
                                         survival = true;
 
@@ -870,9 +870,9 @@ namespace Ralvelia
                 {
                     // Each board holds 50 local entries, shown ten per page. For example, board 2,
                     // page 1 starts at 2*50 + 10 = 110. The page must be 0 to 4.
-                    sb_scores[i] = stats.local_scores[(sb) * 50 + page * 10 + i];
-                    sb_extras[i] = stats.local_extras[(sb) * 50 + page * 10 + i];
-                    sb_names[i] = stats.local_names[(sb) * 50 + page * 10 + i];
+                    sb_scores[i] = stats.local_scores[sb * Stats.MAX_LOCALS + page * 10 + i];
+                    sb_extras[i] = stats.local_extras[sb * Stats.MAX_LOCALS + page * 10 + i];
+                    sb_names[i] = stats.local_names[sb * Stats.MAX_LOCALS + page * 10 + i];
                 }
                 sb_status = string.Empty;
             }
