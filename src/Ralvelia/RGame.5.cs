@@ -63,9 +63,6 @@ namespace Ralvelia
     //
     public void GameplayUpdate()
     {
-      // c is overwritten only in the death branch; the wave-end branch and HUD creation read it as
-      // the screen centre.
-      Vector2 c = SCREEN_CENTER;
       if ( !paused )
       {
         //
@@ -188,8 +185,8 @@ namespace Ralvelia
                 // The HUD is created only once per run; later waves loop back through state 2 and
                 // must not stack duplicates.
                 ui_manager[0].CreateUIElement( ARENA_CENTER, 1000, UIElementType.LEVEL_PROGRESS );
-                ui_manager[1].CreateUIElement( c - Vector2.up * 350, 1000, UIElementType.BOOST_METER );
-                ui_manager[1].CreateUIElement( c + Vector2.up * 346, 1000, UIElementType.SCORE_TOTAL );
+                ui_manager[1].CreateUIElement( SCREEN_CENTER - Vector2.up * 350, 1000, UIElementType.BOOST_METER );
+                ui_manager[1].CreateUIElement( SCREEN_CENTER + Vector2.up * 346, 1000, UIElementType.SCORE_TOTAL );
               }
               sub_state = 3;
               audio.PlayCue(14);
@@ -221,8 +218,8 @@ namespace Ralvelia
               if ( !ui_manager[0].TypeExists(UIElementType.LEVEL_PROGRESS) )
               {
                 ui_manager[0].CreateUIElement( ARENA_CENTER, 1000, UIElementType.LEVEL_PROGRESS );
-                ui_manager[1].CreateUIElement( c - Vector2.up * 350, 1000, UIElementType.BOOST_METER );
-                ui_manager[1].CreateUIElement( c + Vector2.up * 346, 1000, UIElementType.SCORE_TOTAL );
+                ui_manager[1].CreateUIElement( SCREEN_CENTER - Vector2.up * 350, 1000, UIElementType.BOOST_METER );
+                ui_manager[1].CreateUIElement( SCREEN_CENTER + Vector2.up * 346, 1000, UIElementType.SCORE_TOTAL );
               }
               if ( challenge < 0 )
               {
@@ -491,7 +488,6 @@ namespace Ralvelia
 						{
 							enemy_manager.DestroyAllExplode();
 
-              c = SCREEN_CENTER;
               // Resetting pause_state makes state 7's PauseMenu call start a new menu.
               pause_state = 0;
               sub_state = 7;
@@ -612,7 +608,6 @@ namespace Ralvelia
       }
 
 
-      Vector2 c = SCREEN_CENTER;
 			pause_timer += FRAMETIME;
 			switch(pause_state)
 			{
