@@ -72,7 +72,7 @@ namespace Ralvelia
 
         // Shared scratch value for the explosion radius in states 4, 5 and 6, so it is declared
         // once outside the switch.
-        float f;
+        float blast_radius;
 
         //
         // do the gameplay update depending on the level state
@@ -387,8 +387,8 @@ namespace Ralvelia
 
             // The radius grows with time in screen pixels and is divided by the camera scale so
             // its size on screen stays the same while zooming.
-            f = 1280*state_timer*0.4f/camera.scale;
-				    CreateExplosion( player_manager.player[0].position, f, f*1.2f, 0.2f, false );
+            blast_radius = 1280*state_timer*0.4f/camera.scale;
+				    CreateExplosion( player_manager.player[0].position, blast_radius, blast_radius*1.2f, 0.2f, false );
 
 				    // Only every other frame, which halves the spark rate.
 				    if( frame_counter_2 == 0 )
@@ -449,8 +449,8 @@ namespace Ralvelia
           case 5:
             // Same scaled blast radius as the wave-end explosion, but with a smaller strength
             // value.
-            f = 1280*state_timer*0.4f/camera.scale;
-            CreateExplosion( player_manager.player[0].position, f, f*1.2f, 0.1f, false );
+            blast_radius = 1280*state_timer*0.4f/camera.scale;
+            CreateExplosion( player_manager.player[0].position, blast_radius, blast_radius*1.2f, 0.1f, false );
 
             // The shake fades from 0.4 to 0 over the two seconds.
             camera.PlayShake( CameraShakeType.ENEMY_DIE, (2.0f-state_timer)*0.2f, true );
@@ -464,7 +464,7 @@ namespace Ralvelia
               -0.0018f, -0.0015f, 
               -2, -1.5f, 
               0, 
-              f + 10 
+              blast_radius + 10 
             );
 
             particle_manager[0].CreateSimpleExplosionOffset( 
@@ -476,7 +476,7 @@ namespace Ralvelia
               -0.0020f, -0.0018f, 
               -2, -1.5f, 
               0, 
-              f + 10 
+              blast_radius + 10 
             );
 
             brightness_overload = 0.1f + state_timer*0.5f;
