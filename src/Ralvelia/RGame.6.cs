@@ -38,16 +38,16 @@ namespace Ralvelia
         /// </summary>
         public float AngleDiff(float target, float current)
         {
-            float d = (current - target) % DEGREES_360;
-            if (d > DEGREES_180)
+            float diff = (current - target) % DEGREES_360;
+            if (diff > DEGREES_180)
             {
-                d -= DEGREES_360;
+                diff -= DEGREES_360;
             }
-            else if (d < -DEGREES_180)
+            else if (diff < -DEGREES_180)
             {
-                d += DEGREES_360;
+                diff += DEGREES_360;
             }
-            return d;
+            return diff;
         }
 
         /// <summary>
@@ -175,9 +175,9 @@ namespace Ralvelia
                 {
                     continue;
                 }
-                Vector2 v = e.position - pos;
-                float d = v.sqrMagnitude;
-                if (d < r1 * r1)
+                Vector2 offset = e.position - pos;
+                float dist_sq = offset.sqrMagnitude;
+                if (dist_sq < r1 * r1)
                 {
                     if (!kill_count)
                     {
@@ -198,9 +198,9 @@ namespace Ralvelia
                         }
                     }
                 }
-                else if (d < r2 * r2)
+                else if (dist_sq < r2 * r2)
                 {
-                    e.AddMotion(v.normalized * strength * e.push);
+                    e.AddMotion(offset.normalized * strength * e.push);
                 }
             }
             return kills;
@@ -322,14 +322,14 @@ namespace Ralvelia
         /// </summary>
         public string FloatToStringTime(float t)
         {
-            int s = (int)Mathf.Max(0.0f, t);
-            return (s / 60).ToString() + ":" + (s % 60).ToString("00");
+            int seconds = (int)Mathf.Max(0.0f, t);
+            return (seconds / 60).ToString() + ":" + (seconds % 60).ToString("00");
         }
 
         public string FloatToStringTimeHours(float t)
         {
-            int s = (int)Mathf.Max(0.0f, t);
-            return (s / 3600).ToString() + ":" + (s / 60 % 60).ToString("00") + ":" + (s % 60).ToString("00");
+            int seconds = (int)Mathf.Max(0.0f, t);
+            return (seconds / 3600).ToString() + ":" + (seconds / 60 % 60).ToString("00") + ":" + (seconds % 60).ToString("00");
         }
 
         /// <summary>
