@@ -25,11 +25,11 @@ namespace Ralvelia
             {
                 for (int i = 0; i < Stats.MAX_LOCALS; i++)
                 {
-                    string k = sb + "_" + i;
-                    int n = sb * Stats.MAX_LOCALS + i;
-                    stats.local_scores[n] = long.Parse(Prefs.GetString("LOCAL_SCORE_" + k, "0"), CultureInfo.InvariantCulture);
-                    stats.local_extras[n] = Prefs.GetInt("LOCAL_EXTRA_" + k, 0);
-                    stats.local_names[n] = Prefs.GetString("LOCAL_NAME_" + k, string.Empty);
+                    string key_suffix = sb + "_" + i;
+                    int slot = sb * Stats.MAX_LOCALS + i;
+                    stats.local_scores[slot] = long.Parse(Prefs.GetString("LOCAL_SCORE_" + key_suffix, "0"), CultureInfo.InvariantCulture);
+                    stats.local_extras[slot] = Prefs.GetInt("LOCAL_EXTRA_" + key_suffix, 0);
+                    stats.local_names[slot] = Prefs.GetString("LOCAL_NAME_" + key_suffix, string.Empty);
                 }
                 for (int i = 0; i < 5; i++)
                 {
@@ -86,11 +86,11 @@ namespace Ralvelia
             {
                 for (int i = 0; i < Stats.MAX_LOCALS; i++)
                 {
-                    string k = sb + "_" + i;
-                    int n = sb * Stats.MAX_LOCALS + i;
-                    Prefs.SetString("LOCAL_SCORE_" + k, stats.local_scores[n].ToString(CultureInfo.InvariantCulture));
-                    Prefs.SetInt("LOCAL_EXTRA_" + k, stats.local_extras[n]);
-                    Prefs.SetString("LOCAL_NAME_" + k, stats.local_names[n]);
+                    string key_suffix = sb + "_" + i;
+                    int slot = sb * Stats.MAX_LOCALS + i;
+                    Prefs.SetString("LOCAL_SCORE_" + key_suffix, stats.local_scores[slot].ToString(CultureInfo.InvariantCulture));
+                    Prefs.SetInt("LOCAL_EXTRA_" + key_suffix, stats.local_extras[slot]);
+                    Prefs.SetString("LOCAL_NAME_" + key_suffix, stats.local_names[slot]);
                 }
                 for (int i = 0; i < 5; i++)
                 {
@@ -129,9 +129,9 @@ namespace Ralvelia
             int y_center = (int)(STRING_OFFSET * char_base + 0.5f);
             for (int i = 32; i < 127; i++)
             {
-                int n = i - 32;
-                char_infos[i].x = (n % 12) * cell_w;
-                char_infos[i].y = (n / 12) * cell_h;
+                int cell = i - 32;
+                char_infos[i].x = (cell % 12) * cell_w;
+                char_infos[i].y = (cell / 12) * cell_h;
                 char_infos[i].width = cell_w;
                 char_infos[i].height = cell_h;
                 char_infos[i].xoffset = 0;
