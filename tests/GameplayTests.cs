@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The play jobs: waves, countdown, survival, death, pause, camera and mouse, driven by the start
+/// Play: waves, countdown, survival, death, pause, camera and mouse, driven by the start
 /// program's commands.
 /// </summary>
 public class GameplayTests
