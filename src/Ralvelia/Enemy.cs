@@ -78,12 +78,6 @@ namespace Ralvelia
 
 		public float lifetime;
 
-		/// <summary>
-		/// Bomb combo score: with chain_size chained enemies and multiplier, non-survival adds (500 +
-		/// chain_size*((chain_size+1)/2)*100)*multiplier, where (chain_size+1)/2 is integer division.
-		/// Example: chain_size=4, multiplier=2 gives (500 + 4*2*100)*2 = 2600. Survival adds
-		/// chain_size*500 silently and shows tex_index 1 instead of the multiplier.
-		/// </summary>
 		public bool alternate;
 
 		public Vector2 target_dir;
@@ -247,6 +241,12 @@ namespace Ralvelia
 			}
 		}
 
+		/// <summary>
+		/// Bomb combo score: with chain_size chained enemies and multiplier, non-survival adds (500 +
+		/// chain_size*((chain_size+1)/2)*100)*multiplier, where (chain_size+1)/2 is integer division.
+		/// Example: chain_size=4, multiplier=2 gives (500 + 4*2*100)*2 = 2600. Survival adds
+		/// chain_size*500 silently and shows tex_index 1 instead of the multiplier.
+		/// </summary>
 		public void Destroy(bool kill_count, bool gradient)
 		{
 			// Guard against double destruction, for example when a bomb chain and a player
