@@ -5,8 +5,8 @@ using UnityEngine;
 /// run before any other call since it creates the music source and filter.
 /// </summary>
 public class UnityAudioLayer : MonoBehaviour {
-	public AudioClip[] sound_effects = new AudioClip[20];
-	private float[]    sound_effects_volume = new float[20];
+	public AudioClip[] sound_effects = new AudioClip[(int)SoundEffect.NUM_SOUNDEFFECTS];
+	private float[]    sound_effects_volume = new float[(int)SoundEffect.NUM_SOUNDEFFECTS];
 	private AudioSource  music_source;
 	private AudioLowPassFilter music_filter;
 	private float x_offset = 640;
@@ -55,8 +55,8 @@ public class UnityAudioLayer : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Per-effect volumes indexed by effect id; the table and the loop both assume exactly 20
-	/// effects.
+	/// Per-effect volumes indexed by effect id; the table and the loop cover all
+	/// NUM_SOUNDEFFECTS effects.
 	/// </summary>
 	public void InitVolumeLevels() {
 		sound_effects_volume[0] = 0.75f;
@@ -79,7 +79,7 @@ public class UnityAudioLayer : MonoBehaviour {
 		sound_effects_volume[17] = 0.95f;
 		sound_effects_volume[18] = 0.95f;
 		sound_effects_volume[19] = 1.0f;
-		for(int i = 0; i < 20; i++) {
+		for(int i = 0; i < (int)SoundEffect.NUM_SOUNDEFFECTS; i++) {
 			sound_effects_volume[i] *= SOUND_VOLUME_MODIFIER;
 		}
 	}
@@ -87,20 +87,20 @@ public class UnityAudioLayer : MonoBehaviour {
 	public void PlayCuePos(int effect, Vector2 pos) {
 		Vector3 v = new Vector3(pos.x, -pos.y, 0);
 		// Only the upper bound is checked, so a negative id still throws.
-		if(effect < 20) {
+		if(effect < (int)SoundEffect.NUM_SOUNDEFFECTS) {
 			AudioSource.PlayClipAtPoint(sound_effects[effect], v, sound_effects_volume[effect] * volume_fx);
 		}
 	}
 	
 	public void PlayCue(int effect) {
-		if(effect < 20) {
+		if(effect < (int)SoundEffect.NUM_SOUNDEFFECTS) {
 			AudioSource.PlayClipAtPoint(sound_effects[effect], camera_pos, sound_effects_volume[effect] * volume_fx);
 		}
 	}
 	
 	public void PlayCueVolume(int effect, Vector2 pos, float volume) {
 		Vector3 v = new Vector3(pos.x, -pos.y, 0);
-		if(effect < 20) {
+		if(effect < (int)SoundEffect.NUM_SOUNDEFFECTS) {
 			AudioSource.PlayClipAtPoint(sound_effects[effect], v, sound_effects_volume[effect] * volume * volume_fx);
 		}
 	}
