@@ -558,7 +558,7 @@ namespace Ralvelia
 					enemy_manager.Update();
           spawn_manager.Update();
           item_manager.Update();
-          for ( int i=0; i<10; i++ )
+          for ( int i=0; i<(int)ParticleType.NUM_PARTICLE_TYPES; i++ )
           {
 			      particle_manager[i].Update();
           }

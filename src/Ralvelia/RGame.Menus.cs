@@ -1333,7 +1333,7 @@ namespace Ralvelia
             ui_manager[2].Update(true);
 
             //particles
-            for (int i = 0; i < 10; ++i)
+            for (int i = 0; i < (int)ParticleType.NUM_PARTICLE_TYPES; ++i)
             {
                 particle_manager[i].DestroyAll();
             }
@@ -1352,7 +1352,7 @@ namespace Ralvelia
             enemy_manager.DestroyAll();
             item_manager.DestroyAll();
             cell_manager.ResetCells();
-            for (int i = 0; i < 10; ++i)
+            for (int i = 0; i < (int)ParticleType.NUM_PARTICLE_TYPES; ++i)
             {
                 particle_manager[i].DestroyAll();
             }

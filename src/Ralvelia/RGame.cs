@@ -881,10 +881,10 @@ namespace Ralvelia
             // when they are constructed.
             this.input = new InputManager(this);
             this.InitializeGlobals();
-            this.particle_manager = new ParticleManager[10];
+            this.particle_manager = new ParticleManager[(int)ParticleType.NUM_PARTICLE_TYPES];
             // Ten particle managers, one per ParticleType value 0..9. ParticleManager.max_pt needs
             // at least 10 entries or indexing throws.
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < (int)ParticleType.NUM_PARTICLE_TYPES; i++)
             {
                 this.particle_manager[i] = new ParticleManager((ParticleType)i, this, ParticleManager.max_pt[i]);
             }
@@ -895,14 +895,14 @@ namespace Ralvelia
             this.cell_manager = new CellManager(this);
             this.camera = new Camera(this);
             // Three UI managers.
-            this.ui_manager = new UIManager[3];
+            this.ui_manager = new UIManager[(int)UILayerTypes.NUM_LAYER_TYPES];
             // Every UIManager is constructed before any Initialize call, so all three array
             // entries exist when Initialize runs. Each one receives its own index 0..2.
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < (int)UILayerTypes.NUM_LAYER_TYPES; i++)
             {
                 this.ui_manager[i] = new UIManager(this);
             }
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < (int)UILayerTypes.NUM_LAYER_TYPES; i++)
             {
                 this.ui_manager[i].Initialize(i);
             }
